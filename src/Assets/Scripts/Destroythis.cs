@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Destroythis : MonoBehaviour
+{
+    public void DestroyYON()
+    {
+        Destroy(gameObject);
+    }
+}

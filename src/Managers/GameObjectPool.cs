@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameObjectPool : MonoBehaviour
+{
+    static GameObjectPool instance;
+
+    List<GameObject> pools = new List<GameObject>();
+
+    GameObjectPool()
+    {
+
+    }
+
+    public static GameObjectPool GetInstance()
+    {
+        if(instance == null)
+        {
+            instance = new GameObject("GameObjectPool").AddComponent<GameObjectPool>();
+        }
+        return instance;
+    }
+
+    public GameObject MyInstantiate(GameObject name)
+    {
+        if(pools.Count == 0)
+        {
+            return Instantiate(name, Vector3.zero, Quaternion.identity);
+        }
+        else
+        {
+            GameObject result = pools[0];
+            result.SetActive(true);
+
+            pools.Remove(result);
+
+            return result;
+        }
+    }
+
+    public void MyDisable(GameObject name)
+    {
+        name.SetActive(false);
+
+        pools.Add(name);
+    }
+}
