@@ -48,12 +48,12 @@ public class StartSceneUI : MonoBehaviour
     private DateTime GetPlayerModelRecordTime(PlayerModel Model)
     {
         return new DateTime(
-            Model.EnergyRecordTimeYear,
-            Model.EnergyRecordTimeMonth,
-            Model.EnergyRecordTimeDay,
-            Model.EnergyRecordTimeHour,
-            Model.EnergyRecordTimeMinute,
-            Model.EnergyRecordTimeSecond);
+            (int)Model.EnergyRecordTimeYear,
+            (int)Model.EnergyRecordTimeMonth,
+            (int)Model.EnergyRecordTimeDay,
+            (int)Model.EnergyRecordTimeHour,
+            (int)Model.EnergyRecordTimeMinute,
+            (int)Model.EnergyRecordTimeSecond);
     }
 
     //计算体力值相关

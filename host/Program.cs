@@ -1,0 +1,101 @@
+// The start: does the Unity player's part. It registers the scene builders and prefabs, loads EntranceScene,
+// runs the player loop and reads the player's input from standard input, one command a line.
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        Scenes.Register();
+        Engine.Reset();
+        SceneManager.LoadScene("EntranceScene");
+        Engine.Run(0.1f);
+        Console.WriteLine("> commands: tap PATH | key KEY [SECONDS] | touch PATH PATH [Enter|Stay|Exit] | event PATH NAME | wait SECONDS | show [PATH] | quit");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (line == "quit") break;
+            try { Console.Write(Command(line)); }
+            catch (Exception e) { Console.WriteLine("> " + e.Message); }
+        }
+    }
+
+    /// <summary>Runs one typed command and the player loop after it; returns what the player is told.</summary>
+    public static string Command(string line)
+    {
+        var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string Arg(int i) => parts.Length > i ? parts[i] : throw new ArgumentException("missing argument: " + line);
+        switch (parts[0])
+        {
+            case "tap":
+                Tap(Find(Arg(1)));
+                Engine.RunFrame();
+                return "";
+            case "key":
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), Arg(1), true);
+                Engine.SetKey(key, true);
+                Engine.Run(parts.Length > 2 ? Seconds(parts[2]) : Engine.FrameTime);
+                Engine.SetKey(key, false);
+                Engine.RunFrame();
+                return "";
+            case "touch":
+                Engine.Contact(Find(Arg(1)), Find(Arg(2)), parts.Length > 3 ? parts[3] : "Enter");
+                Engine.RunFrame();
+                return "";
+            case "event":
+                Find(Arg(1)).SendMessage(Arg(2));
+                Engine.RunFrame();
+                return "";
+            case "wait":
+                Engine.Run(Seconds(Arg(1)));
+                return "";
+            case "show":
+                var sb = new StringBuilder();
+                if (parts.Length > 1) Show(Find(parts[1]).transform, 0, sb);
+                else
+                    foreach (var root in Engine.Roots()) Show(root.transform, 0, sb);
+                return sb.ToString();
+            default:
+                throw new ArgumentException("unknown command: " + parts[0]);
+        }
+    }
+
+    static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>An active object by its path from a root ("StatsUI/UIControl/Stats") or by its name.</summary>
+    public static GameObject Find(string path)
+    {
+        return GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
+    }
+
+    /// <summary>A finger's tap: pointer down, up and click on the object, as the EventSystem would send them.</summary>
+    public static void Tap(GameObject g)
+    {
+        var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+        ExecuteEvents.Execute(g, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(g, data, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(g, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    static void Show(Transform t, int depth, StringBuilder sb)
+    {
+        var g = t.gameObject;
+        sb.Append(new string(' ', depth * 2)).Append(g.name);
+        if (!g.activeSelf) sb.Append(" [inactive]");
+        var text = g.GetComponent<Text>();
+        if (text != null) sb.Append(" \"").Append(text.text).Append('"');
+        var cg = g.GetComponent<CanvasGroup>();
+        if (cg != null) sb.Append(" alpha=").Append(cg.alpha.ToString("0.##", CultureInfo.InvariantCulture));
+        sb.AppendLine();
+        foreach (Transform c in t) Show(c, depth + 1, sb);
+    }
+}

@@ -1,0 +1,44 @@
+// 每个测试从一个全新的世界开始：新的 PlayerPrefs 目录、重置的 DataTable、宿主注册的场景与预制体。
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class World : IDisposable
+{
+    protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected World()
+    {
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataDir);
+        Scenes.Register();
+        Restart();
+    }
+
+    /// <summary>A fresh start of the game on the same saved data, as after closing the app.</summary>
+    protected void Restart()
+    {
+        Engine.Reset();
+        DataTable.isInstantiate = false;
+        DataTable._ModelDictionary.Clear();
+        DataTable._ModelList.Clear();
+    }
+
+    protected void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.RunFrame();
+    }
+
+    protected static string Do(string command) { return Program.Command(command); }
+    protected static GameObject Find(string path) { return Program.Find(path); }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.Exceptions);
+        if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+    }
+}
