@@ -12,7 +12,7 @@ namespace UnityEngine
         public Material sharedMaterial;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        internal MaterialPropertyBlock block = new MaterialPropertyBlock();
+        [System.NonSerialized] internal MaterialPropertyBlock block = new MaterialPropertyBlock();   // 运行时设置，Instantiate 不复制
         public void SetPropertyBlock(MaterialPropertyBlock properties) { block = properties; }
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(block); }
     }

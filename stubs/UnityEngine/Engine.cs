@@ -66,6 +66,7 @@ namespace UnityEngine
             prefabDepth = deferDepth = 0;
             fixedAccumulator = 0;
             Time.Reset();
+            Debug.unityLogger.logEnabled = true;
             PlayerPrefs.Reload();
             Log.Clear(); Exceptions.Clear();
         }

@@ -57,8 +57,8 @@ namespace UnityEngine
                 var rt = new RectTransform();
                 rt.CopyFrom(transform);
                 rt.owner = this;
-                components[0] = rt;
                 Engine.ReplaceTransform(transform, rt);
+                components[0] = rt;
                 return rt;
             }
             var c = (Component)Activator.CreateInstance(type, true);

@@ -12,11 +12,11 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
 
-        // 每帧推进：进度先到 0.9，允许激活后再真正切换场景
+        // 每帧推进：进度先到 0.9，允许激活后再真正切换场景；与 Unity 一样按顺序完成，等待激活的操作挡住后面的
         internal void Advance()
         {
             if (progress < 0.9f) { progress = Mathf.Min(0.9f, progress + 0.1f); return; }
-            if (!allowSceneActivation) return;
+            if (!allowSceneActivation || Engine.operations[0] != this) return;
             Engine.operations.Remove(this);
             activate?.Invoke();
             progress = 1f;
@@ -74,9 +74,11 @@ namespace UnityEngine.SceneManagement
         {
             var s = Engine.FindScene(sceneName);
             if (s == null) return null;
-            Engine.UnloadNow(s);
-            return new AsyncOperation { progress = 1f, isDone = true };
+            var op = new AsyncOperation { progress = 0.9f, activate = () => Engine.UnloadNow(s) };
+            Engine.operations.Add(op);
+            return op;
         }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { Engine.MoveToScene(go, scene.data); }
+        // LoadScene 到本帧结束才建好场景：在那之前要移入它的物体留在原处
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (scene.IsValid()) Engine.MoveToScene(go, scene.data); }
     }
 }

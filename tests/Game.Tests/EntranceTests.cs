@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// 职责 1：登录并进入
+public class EntranceTests : World
+{
+    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+
+    [Fact]
+    public void TapTapLoginTipNamesTheUserThenLoadingLeadsToTheMenu()
+    {
+        Load("EntranceScene");
+        Do("wait 0.1");
+        // 登录后本帧就开始换场景，提示要在这一帧里看
+        Program.Tap(Find("Canvas/LoginBtn"));
+        Assert.Equal("Tap Tap 用户：TapTap玩家 已登录", Text("TipsPlane/Tips/Text"));
+        Assert.True(Find("TipsPlane/Tips").GetComponent<CanvasGroup>().alpha > 0);
+
+        Do("wait 0.1");
+        Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+        Do("wait 2");
+        Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("0", Text("Canvas/StatsText/GemNumText"));
+        Assert.Equal("3/3", Text("Canvas/StatsText/TiliText"));
+    }
+
+    [Fact]
+    public void StartWithNoUserSaysNotSignedIn()
+    {
+        Load("EntranceScene");
+        Do("wait 0.1");
+        Do("tap Canvas/StartGameBtn");
+        Assert.Equal("TapTap未登录，请登录！", Text("TipsPlane/Tips/Text"));
+        Assert.Equal("EntranceScene", SceneManager.GetActiveScene().name);
+    }
+}
