@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // 职责 1：登录并进入
 public class EntranceTests : World
 {
-    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
-
     [Fact]
     public void TapTapLoginTipNamesTheUserThenLoadingLeadsToTheMenu()
     {

@@ -35,6 +35,25 @@ public abstract class World : IDisposable
 
     protected static string Do(string command) { return Program.Command(command); }
     protected static GameObject Find(string path) { return Program.Find(path); }
+    protected static string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+    /// <summary>游客登录，经加载界面到主界面。</summary>
+    protected void EnterMenu()
+    {
+        Load("EntranceScene");
+        Do("wait 0.1");
+        Do("tap AnonymouslyBtn");
+        Do("wait 3");
+    }
+
+    /// <summary>从主界面选丛林地图开始一局，到 LandScene。</summary>
+    protected void StartRun()
+    {
+        EnterMenu();
+        Do("tap conglinBtn");
+        Do("tap startBtn");
+        Do("wait 4");
+    }
 
     public void Dispose()
     {
