@@ -57,7 +57,7 @@ public abstract class World : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(Engine.Exceptions);
         if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+        Assert.Empty(Engine.Exceptions);
     }
 }
