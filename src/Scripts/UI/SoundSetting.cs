@@ -9,13 +9,13 @@ public class SoundSetting : MonoBehaviour
     {
         toggle = this.GetComponent<Toggle>();
         
-        toggle.isOn = !DataTable.GetModel<PlayerModel>().SoundIsOff;
-
         toggle.onValueChanged.AddListener((bool IsOn) =>
         {
             BGMController.Instance.Mute(!IsOn);
             AudioController.Instance.Mute(!IsOn);
             DataTable.GetModel<PlayerModel>().SoundIsOff = !IsOn;
+            DataTable.SaveModel<PlayerModel>();
         });
+        toggle.isOn = !DataTable.GetModel<PlayerModel>().SoundIsOff;
     }
 }
