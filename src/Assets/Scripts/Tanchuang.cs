@@ -37,6 +37,7 @@ public class TanChuang : MonoBehaviour
         AddGem = transform.Find("AddGem").gameObject;
 
         playerModel = DataTable.GetModel<PlayerModel>();
+        CheckIfRefresh();
 
         GetComponent<Image>().enabled = false;
         AddTili.SetActive(false);
