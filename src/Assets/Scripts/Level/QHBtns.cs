@@ -76,11 +76,12 @@ public class QHBtns : MonoBehaviour
                 // TA数据分析追踪
                 if (TA.Instance) TA.Instance.Track_UPGRADE(GetEquipmentName(qhstat.QHType), GetEquipmentLevel(qhstat.QHType), PlayerStats.GemNum);
 
+                int Cost = qhstat.Cost;
                 PlayerStats.GemNum -= qhstat.Cost;
                 qhstat.LevelUP(qhstat.QHType);
 
                 GameObject LifePyramidPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/FlyItems"));
-                LifePyramidPrefab.GetComponent<FlyItems>().StartFlyItems(Resources.Load<GameObject>("Prefabs/FlyGem"), gem.transform.position, Up.transform.position, qhstat.Cost, ()=> 
+                LifePyramidPrefab.GetComponent<FlyItems>().StartFlyItems(Resources.Load<GameObject>("Prefabs/FlyGem"), gem.transform.position, Up.transform.position, Cost, ()=> 
                 {
                     StartCoroutine(ChangeFlash(LevelText));
                     StartCoroutine(ChangeFlash(TypeSprite));
