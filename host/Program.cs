@@ -95,6 +95,11 @@ public static class Program
         if (text != null) sb.Append(" \"").Append(text.text).Append('"');
         var cg = g.GetComponent<CanvasGroup>();
         if (cg != null) sb.Append(" alpha=").Append(cg.alpha.ToString("0.##", CultureInfo.InvariantCulture));
+        var audio = g.GetComponent<AudioSource>();
+        if (audio != null) sb.Append(" clip=").Append(audio.clip?.name).Append(audio.mute ? " muted" : "");
+        var toggle = g.GetComponent<Toggle>();
+        if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
+        if (g.GetComponent<Image>() is Image image && image.fillAmount < 1) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         sb.AppendLine();
         foreach (Transform c in t) Show(c, depth + 1, sb);
     }
