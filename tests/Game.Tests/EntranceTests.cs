@@ -24,6 +24,23 @@ public class EntranceTests : World
     }
 
     [Fact]
+    public void GuestLoginSaysSignedInAndARestartFindsTheGuestStillSignedIn()
+    {
+        Load("EntranceScene");
+        Do("wait 0.1");
+        Program.Tap(Find("Canvas/AnonymouslyBtn"));
+        Assert.Equal("登录成功！", Text("TipsPlane/Tips/Text"));
+
+        Restart();
+        Load("EntranceScene");
+        Do("wait 0.1");
+        Program.Tap(Find("Canvas/AnonymouslyBtn"));
+        Assert.Equal("已登录", Text("TipsPlane/Tips/Text"));
+        Do("wait 2");
+        Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void StartWithNoUserSaysNotSignedIn()
     {
         Load("EntranceScene");
