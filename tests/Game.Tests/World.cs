@@ -15,6 +15,9 @@ public abstract class World : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataDir);
         Scenes.Register();
+        // TapTap 与数数的服务器记录跨过重启仍在，只在测试之间清空
+        ((System.Collections.IDictionary)typeof(TapTap.Achievement.TapAchievement).GetField("reached", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        ThinkingAnalytics.ThinkingAnalyticsAPI.Tracked.Clear();
         Restart();
     }
 

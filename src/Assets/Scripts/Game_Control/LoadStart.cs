@@ -77,7 +77,6 @@ public class LoadStart : MonoBehaviour
                 DataTable.SaveAllModel();
 
                 getGem = false;
-                player.GetComponent<PlayerStats>().AttackNum = 0;
                 StartCoroutine(WaitforEndOfFrame(() =>
                 {
                     GameObject.FindGameObjectWithTag("StatsUI").transform.Find("UIControl").GetComponent<UIControl>().LevelTextShow();
