@@ -108,6 +108,20 @@ public static partial class Scenes
             Build.Btn("chengjiuBtn", modelBtn);
             Build.Go("Chengjiu", ui);
 
+            // 怪物图鉴：打开按钮与图鉴界面（左右翻页、关闭），enemymanuals.json 的每种怪物一张卡
+            var manual = Build.Go("Manual", ui, null, typeof(ManualCardList)).transform;
+            Build.Btn("EnemyManualButton", manual).gameObject.AddComponent<CanvasGroup>();
+            var manualUI = Build.Ui("EnemyManualCardUI", manual, typeof(CanvasGroup)).transform;
+            var cards = Build.Ui("ManualCards", manualUI).transform;
+            for (int i = 1; i <= 4; i++)
+            {
+                var card = Build.Ui("ManualCard" + i, cards, typeof(ManualCard)).transform;
+                Build.Ui("Image", card, typeof(Image));
+                Build.Label("NameText", card);
+                Build.Label("InfoText", card);
+            }
+            foreach (var name in new[] { "LeftButton", "RightButton", "CloseButton" }) Build.Btn(name, manualUI);
+
             // 新手引导的遮罩：点击经 EventPermeate 穿透到被照亮的按钮
             var mask = Build.Go("Mask", ui, null, typeof(CanvasGroup), typeof(EventPermeate), typeof(MaskController)).transform;
             Build.Go("mask_bg", mask, null, typeof(CanvasGroup));

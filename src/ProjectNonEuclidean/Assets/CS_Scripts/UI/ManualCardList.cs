@@ -13,6 +13,8 @@ public class ManualCardList : MonoBehaviour                //对图鉴管理
     public List<ManualCardSerializable> manualCardSerializables = new List<ManualCardSerializable>();   //图鉴队列
     private Dictionary<int, GameObject> ManualCardsGameobjectDic = new Dictionary<int, GameObject>();   //图鉴队列
     private List<bool> IsUnlockDic = new List<bool>();                                                  //图鉴解锁队列
+    private static readonly AchievementManager.AchievementType[] KillAchievements = { AchievementManager.AchievementType.FiveHundredBat,
+        AchievementManager.AchievementType.FiveHundredSpider, AchievementManager.AchievementType.FirstTurTle, AchievementManager.AchievementType.FirstStone };   //按怪物type记录击杀数的成就
 
     void Init()                                                                    //初始化自动调用
     {
@@ -38,6 +40,10 @@ public class ManualCardList : MonoBehaviour                //对图鉴管理
         cardsJson = "{\"manualCards\" :" + cardsJson + "}";
         ManualCardSerializableList manualCardSerializableList = JsonUtility.FromJson<ManualCardSerializableList>(cardsJson);
         manualCardSerializables = manualCardSerializableList.manualCards;           //读取图鉴信息
+        foreach (var card in manualCardSerializables)                              //击杀过该类怪物的图鉴解锁
+        {
+            IsUnlockDic.Add(DataTable.GetModel<PlayerModel>().Achievements.Find(a => a.Type == KillAchievements[card.type - 1]).Steps > 0);
+        }
 
         for (int i = 0; i < ManualCardsParent.childCount; i++)
         {
