@@ -66,6 +66,8 @@ public static partial class Scenes
             Build.Btn("CantUp", up);
             Build.Go("RemindUI", up);
             var typeSprite = Build.Ui("typesprite", Build.Go("Pics", qianghua).transform, typeof(Image));
+            // 强化页上的猴子（UI 骨骼动画），缺骨骼数据时由 ReloadMonkeyUIAssetData 补上
+            Build.Ui("Monkey", typeSprite.transform.parent, typeof(Spine.Unity.SkeletonGraphic), typeof(ReloadMonkeyUIAssetData));
             var texts = Build.Go("Texts", qianghua).transform;
             foreach (var name in new[] { "jieshaowenan", "owngemText", "needgemText" }) Build.Label(name, texts);
             var levelText = Build.Go("LevelText", texts).transform;

@@ -21,11 +21,11 @@ public class DropItemController : MonoBehaviour   //Drop item manager
     {
         if (DiaDis == null)
         {
-            DiaDis = transform.parent.Find("Stats").Find("HP").GetComponent<RectTransform>();
+            DiaDis = transform.parent.Find("Diamond").Find("Image").GetComponent<RectTransform>();
         }
         if (BanaDis == null)
         {
-            DiaDis = transform.parent.Find("Diamond").Find("Image").GetComponent<RectTransform>();
+            BanaDis = transform.parent.Find("Stats").Find("HP").GetComponent<RectTransform>();
         }
     }
 
