@@ -2,6 +2,7 @@
 // runs the player loop and reads the player's input from standard input, one command a line.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -71,9 +72,11 @@ public static class Program
 
     static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>An active object by its path from a root ("StatsUI/UIControl/Stats") or by its name.</summary>
+    /// <summary>An active object by its path from a root ("StatsUI/UIControl/Stats") or by its name; "NAME#2" is the second of that name.</summary>
     public static GameObject Find(string path)
     {
+        var nth = path.Split('#');
+        if (nth.Length == 2) return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == nth[0]).Select(t => t.gameObject).ElementAtOrDefault(int.Parse(nth[1]) - 1) ?? throw new ArgumentException("no active object at " + path);
         return GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
     }
 

@@ -141,6 +141,7 @@ public static partial class Scenes
     {
         var root = Build.Ui("InputScrollBar", null);
         Build.Ui("ScrollBar", root.transform, typeof(CanvasGroup), typeof(Slider), typeof(UIinputController)).tag = "InputScrollBar";
+        root.transform.Find("ScrollBar").GetComponent<Slider>().minValue = -1;   // 检视面板值：向左拖到 -1，向右到 1
         Build.Ui("InputArea", root.transform, typeof(CanvasGroup), typeof(UIinputArea));
         return root;
     }
@@ -165,6 +166,7 @@ public static partial class Scenes
         Build.Label("LevelText", settle);
         Build.Label("GemText", settle);
         var mask = Build.Ui("Mask", ui, typeof(CanvasGroup), typeof(MaskController)).transform;
+        mask.GetComponent<MaskController>().flashSpeed = 20f;   // 检视面板值：死亡时遮罩约1秒收拢
         Build.Ui("mask_bg", mask, typeof(CanvasGroup));
         Build.Ui("mask_al", mask, typeof(CanvasGroup));
         Build.Ui("DropItems", ui, typeof(DropItemController));

@@ -36,12 +36,14 @@ public class ReadJsonToCreate : MonoBehaviour
                     Debug.Log(mapcomponentid);
                     if (mapcomponentid != null)
                     {
+                        CurrentMapList.Add(maporder);
                         LoadGameObject(mapcomponentid, curoffsetY, true);
                         curoffsetY -= LoadTilemap(mapcomponentid, curoffsetY, true);
                     }
                 }
             }
         }
+        GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStats>().CurrentMapList = CurrentMapList;
     }
     /// <summary>
     /// 模式 0或-1，0代表随机地图顺序，-1代表随机组织地图和按顺序
