@@ -94,6 +94,7 @@ public static class Program
         var g = t.gameObject;
         sb.Append(new string(' ', depth * 2)).Append(g.name);
         if (!g.activeSelf) sb.Append(" [inactive]");
+        if (depth == 0 && !(t is RectTransform)) sb.Append(" at ").Append(t.position);   // 场景里的物体在哪里
         var text = g.GetComponent<Text>();
         if (text != null) sb.Append(" \"").Append(text.text).Append('"');
         var cg = g.GetComponent<CanvasGroup>();

@@ -12,6 +12,7 @@ public class FightTests : RunWorld
     static string FlowTexts => string.Join(",", Engine.Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())
         .Where(t => t.transform.parent.name == "DepthUpdate(Clone)").Select(t => t.text));
 
+    // 职责 16：从上方攻击
     [Fact]
     public void AttacksFromAboveBreakMineralsAndKillEnemiesForRope()
     {
@@ -83,6 +84,7 @@ public class FightTests : RunWorld
         Assert.True(DataTable.GetModel<PlayerModel>().Achievements.Find(a => a.Type == AchievementManager.AchievementType.TwentyAttack).Steps > 0);
     }
 
+    // 职责 17：受伤与死亡
     [Fact]
     public void EnemiesHurtWithACoolDownAndAtZeroHpTheSettlePanelShows()
     {

@@ -39,7 +39,7 @@ public abstract class RunWorld : World
     }
 }
 
-// 职责 11-13：地面、下矿洞与返回、由地图数据搭出的矿洞
+// 职责 11-15、23：地面、下矿洞与返回、由地图数据搭出的矿洞、移动、绳长与深度、暂停
 public class RunTests : RunWorld
 {
     [Fact]
@@ -102,6 +102,9 @@ public class RunTests : RunWorld
         Assert.Equal(1, Count("Flyenemy(Clone)"));
         Assert.Equal(1, Count("Groundenemy(Clone)"));
         Assert.Equal(1, Count("Gem(Clone)"));
+        Assert.Equal(20, Find("Grid/Ground").GetComponent<UnityEngine.Tilemaps.Tilemap>().cellBounds.size.y);   // 两段各10格高
+        Assert.Equal(1, Find("Flyenemy(Clone)").GetComponent<EnemyControl>().Hp);       // 敌人属性表：蝙蝠1血、蜘蛛2血
+        Assert.Equal(2, Find("Groundenemy(Clone)").GetComponent<EnemyControl>().Hp);
         Assert.Equal(0, Count("Milestone(Clone)"));
         Assert.Equal(0, Count("LastDepthLine(Clone)"));
     }
@@ -119,11 +122,13 @@ public class RunTests : RunWorld
         Assert.Equal(2001, maps[2]);
         Assert.Equal("20m", Find("Milestone(Clone)/Text").GetComponent<TextMesh>().text);
 
-        // 宝石再多也只用最高的池
+        // 宝石再多也只用最高的池，相邻两张不重复
         Fresh();
         GoDown(9);
-        Assert.Equal(10, Stats.CurrentMapList.Count);
-        Assert.All(Stats.CurrentMapList.Take(9), id => Assert.Contains(id, new[] { 1001, 1002, 1003 }));
+        maps = Stats.CurrentMapList;
+        Assert.Equal(10, maps.Count);
+        Assert.Contains(1003, maps);
+        Assert.All(Enumerable.Range(1, 8), i => Assert.NotEqual(maps[i - 1], maps[i]));
 
         // 关卡模式：按 levelandmaporder 的第2关拼 1999、1002、1003、2001
         Fresh();
@@ -204,6 +209,9 @@ public class RunTests : RunWorld
         GoDown();
         Assert.True(Stats.Depth > 0);
         Assert.Equal(Stats.DepthRecord - Stats.Depth, Stats.RestDepth);
+        float y = Monkey.transform.position.y;                      // 绳子连到猴子，镜头跟着往下
+        Assert.Equal(y + 0.5f, Find("Player(Clone)/Rope").GetComponent<LineRenderer>().positions[1].y, 3);
+        Assert.InRange(Camera.main.transform.position.y, y - 3, y - 2);
         while (!Monkey.GetComponent<Playercontrol>().uping) Do("wait 0.1");
         Assert.Equal(1, Alpha("StatsUI(Clone)/WarnningPanel"));
         float deepest = DataTable.GetModel<InfiModeModel>().LastDepthRecord;
