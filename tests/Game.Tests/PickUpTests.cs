@@ -38,7 +38,6 @@ public class PickUpTests : RunWorld
         Learn(13);                                                   // 血宝石：拿到宝石回1点血
         Stats.HP = 1;
         Do("touch Player(Clone)/DownAttackCheckArea Mineral1(Clone)");
-        var diamond = Find("Diamond(Clone)");
         Do("touch Diamond(Clone) Player(Clone)");                   // 下落时：1颗
         Do("wait 0.1");
         Assert.Equal(1, Stats.DiamondNum);
