@@ -175,7 +175,7 @@ public static partial class Scenes
         Build.Ui("Icons", Build.Ui("LearnedSkills", shop.transform).transform);
         for (int i = 0; i < 3; i++)
         {
-            var prop = Build.Btn("PropButton", shop.transform).gameObject;
+            var prop = Build.Btn(i == 0 ? "PropButton" : "PropButton" + i, shop.transform).gameObject; // 同名按钮在输入里分不开
             prop.tag = "PropButton";
             prop.AddComponent<CanvasGroup>();
             prop.AddComponent<SkillButton>();
