@@ -21,7 +21,7 @@ public class Maintenance : BaseSkill
         if(properties.level==1)
             player.GetComponent<PlayerStats>().Heal((int)properties.Params[properties.level-1]);
         else
-            player.GetComponent<PlayerStats>().Heal((int)properties.Params[properties.level-1] - (int)properties.Params[properties.level-2]);
+            player.GetComponent<PlayerStats>().Heal((int)properties.Params[properties.level-1]);
     }
 
     // Update is called once per frame
