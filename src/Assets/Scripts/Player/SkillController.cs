@@ -88,6 +88,9 @@ public class SkillController : MonoBehaviour
             foreach (BaseSkill.Properties item in mInfiModel.skills)
             {
                 Debug.Log("load skill " + item.SkillName);
+                int level = item.level;
+                for (item.level = 1; item.level < level; item.level++)//逐级加上，与逐级购买时相同
+                    AdditiveSkill(item);
                 AdditiveSkill(item);
             }
         }
