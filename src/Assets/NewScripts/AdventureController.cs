@@ -411,7 +411,7 @@ public class AdventureController : MonoBehaviour
                     tmpFlyItem.GetComponent<FlyItems>().StartFlyItems(Resources.Load<GameObject>("Prefabs/FlyGem"),
                        button.transform.position,
                        (GameObject.FindGameObjectWithTag("StatsUI")).transform.Find("UIControl").Find("Gem").transform.position + Camera.main.transform.position,
-                       value, null, () => { playerStats.DiamondNum++; }, 0.3f, true, true);
+                       value, null, null, 0.3f, true, true);
                 }
                 break;
             case 5:
