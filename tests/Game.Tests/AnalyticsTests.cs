@@ -27,11 +27,11 @@ public class AnalyticsTests : World
         DataTable.GetModel<PlayerModel>().GemNum = 3;
         DataTable.SaveModel<PlayerModel>();
         Restart();
-        Random.InitState(4);
         EnterMenu();
         Do("tap upleftbtn");
         Do("tap upgradebtn");
         Do("tap upgradebtn");   // 宝石已不够：不再上报
+        Random.InitState(7);
         Do("tap conglinBtn");
         Do("tap startBtn");
         Do("wait 4");
@@ -46,13 +46,15 @@ public class AnalyticsTests : World
         Do("tap StatsUI(Clone)/SkillShop/PropButton");
         Do("tap StatsUI(Clone)/SkillShop/Return");
         Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
+        Random.InitState(4);
         Do("touch Entry Player(Clone)");
         Do("wait 2");
+        Random.InitState(1);
         Do("touch AdventureTrigger(Clone) Player(Clone)");
         Do("wait 1");
         Do("tap StatsUI(Clone)/Adventure/Panel/RightButton");   // 无视受伤的蝙蝠
         Do("wait 20");
-        while (Text("StatsUI(Clone)/UIControl/Stats/HP/Text")[0] != '0')
+        for (int i = 0; i < 10 && Text("StatsUI(Clone)/UIControl/Stats/HP/Text")[0] != '0'; i++)
         {
             Do("touch Tortoiseenemy(Clone) Player(Clone) Stay");
             Do("wait 2.1");
