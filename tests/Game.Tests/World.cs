@@ -25,6 +25,7 @@ public abstract class World : IDisposable
     protected void Restart()
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(0);
         DataTable.isInstantiate = false;
         DataTable._ModelDictionary.Clear();
         DataTable._ModelList.Clear();
