@@ -11,14 +11,6 @@ public class AdventureTests : World
     static float Shown => Find("StatsUI(Clone)/Adventure").GetComponent<CanvasGroup>().alpha;
     static float Alpha(string button) => Find(Panel + button).GetComponent<CanvasGroup>().alpha;
 
-    // 进入矿洞
-    static void GoDown()
-    {
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
-    }
-
     [Fact]
     public void TouchingATriggerOpensAnEventWhoseChoicesLeadToItsEndAndTimeRunsAgain()
     {
@@ -32,7 +24,7 @@ public class AdventureTests : World
         EnterMenu();
         Do("tap UnFinishGame(Clone)/Background/yes");
         Do("wait 4");
-        GoDown();
+        Dive();
 
         var trigger = Find("AdventureTrigger(Clone)");
         Do("touch AdventureTrigger(Clone) Player(Clone)");
@@ -58,7 +50,7 @@ public class AdventureTests : World
     {
         UnityEngine.Random.InitState(5);
         StartRun();
-        GoDown();
+        Dive();
         var adventure = GameObject.FindGameObjectWithTag("AdventureController").GetComponent<AdventureController>();
         var p = Player;
         // 两轮：第一轮走左边/中间的选项，第二轮走右边的

@@ -9,17 +9,6 @@ public class AnalyticsTests : World
 {
     static Dictionary<string, object> Last(string name) { return ThinkingAnalyticsAPI.Tracked.Last(t => t.EventName == name).Properties; }
 
-    static void GemAndUp()
-    {
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
-        Do("touch Gem(Clone) Player(Clone)");
-        Do("wait 1");
-        Do("touch Exit Player(Clone)");
-        Do("wait 7");
-    }
-
     [Fact]
     public void ASettledRunTracksEachEventWithItsProperties()
     {
@@ -80,7 +69,7 @@ public class AnalyticsTests : World
     public void GameOverSaysHowTheRunWasLeftAndSucceedSaysWhetherItIsANewRecord()
     {
         StartRun();
-        GemAndUp();
+        GemTrip();
         Assert.Equal(true, Last("SUCCEED")["new_record"]);
         Do("tap StatsUI(Clone)/Pause/PauseBtn");
         Do("tap StatsUI(Clone)/Pause/Panel/PausePanel/Home");
@@ -91,7 +80,7 @@ public class AnalyticsTests : World
         Do("tap startBtn");
         Do("wait 4");
         Do("tap StatsUI(Clone)/SkillShop/Return");
-        GemAndUp();
+        GemTrip();
         Assert.Equal(false, Last("SUCCEED")["new_record"]);
         Restart();
         EnterMenu();

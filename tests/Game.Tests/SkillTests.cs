@@ -13,18 +13,6 @@ public class SkillTests : World
     static SkillController Controller => GameObject.FindGameObjectWithTag("SkillController").GetComponent<SkillController>();
     static BaseSkill.Properties Skill(string button) => Find(Shop + button).GetComponent<SkillButton>().properties;
 
-    // 下井拿到宝石回到地面，商店随后打开
-    static void Trip()
-    {
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
-        Do("touch Gem(Clone) Player(Clone)");
-        Do("wait 1");
-        Do("touch Exit Player(Clone)");
-        Do("wait 7");
-    }
-
     // 与点下技能按钮相同：等级加一后加到身上
     static void Learn(int id)
     {
@@ -38,7 +26,7 @@ public class SkillTests : World
     {
         UnityEngine.Random.InitState(1);
         StartRun();
-        Trip();
+        GemTrip();
         Assert.Equal(1f, Find(Shop.TrimEnd('/')).GetComponent<CanvasGroup>().alpha);
         Assert.Equal(0f, Time.timeScale);
         Assert.All(Buttons, b => Assert.Equal("0", Text(Shop + b + "/cost/text")));
@@ -145,7 +133,7 @@ public class SkillTests : World
         Do("wait 1.5");
         p.TotalHP = 10;
         p.HP = 1;
-        Trip();
+        GemTrip();
         Assert.Equal(5f, p.HP);
     }
 

@@ -59,6 +59,24 @@ public abstract class World : IDisposable
         Do("wait 4");
     }
 
+    /// <summary>在 LandScene 点开始，碰入口下到 Level1-1。</summary>
+    protected static void Dive()
+    {
+        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
+        Do("touch Entry Player(Clone)");
+        Do("wait 2");
+    }
+
+    /// <summary>下井拿到宝石回到地面，技能商店随后打开。</summary>
+    protected static void GemTrip()
+    {
+        Dive();
+        Do("touch Gem(Clone) Player(Clone)");
+        Do("wait 1");
+        Do("touch Exit Player(Clone)");
+        Do("wait 7");
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
