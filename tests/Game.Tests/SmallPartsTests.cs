@@ -4,19 +4,12 @@ using Xunit;
 // 职责 27：震动与镜头抖动；职责 31：屏幕适配与小部件
 public class SmallPartsTests : World
 {
-    void GoDown()
-    {
-        StartRun();
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
-    }
-
     [Fact]
     public void AHitVibratesAndShakesTheCameraBrieflyAHurtHarderAndLonger()
     {
         Random.InitState(1);
-        GoDown();
+        StartRun();
+        Dive();
         Debug.unityLogger.logEnabled = true;   // 入口关掉了日志，震动器的替身把调用记在日志里
         var camera = Camera.main.transform;
         Do("touch Player(Clone)/DownAttackCheckArea Flyenemy(Clone)");
@@ -47,9 +40,7 @@ public class SmallPartsTests : World
             StartRun();
             var back = Find("DayBack").GetComponent<RectTransform>().rect;
             Assert.Equal(ratio, back.height / back.width, 3);
-            Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-            Do("touch Entry Player(Clone)");
-            Do("wait 2");
+            Dive();
             Assert.Equal(height > 1920 ? 5 * ratio : 5f, Camera.main.orthographicSize, 3);
             Assert.Equal(height > 1920 ? 5 * ratio : 0f, Find("Startpoint").transform.position.y, 3);
             Assert.Same(Camera.main, Find("StatsUI(Clone)/FlowTextCanvas").GetComponent<Canvas>().worldCamera);
