@@ -14,11 +14,18 @@ public static class Program
     public static void Main()
     {
         Console.OutputEncoding = Encoding.UTF8;
+        var screen = Environment.GetEnvironmentVariable("GAME_SCREEN_SIZE");   // 手机屏幕的分辨率 WIDTHxHEIGHT，默认 1080x1920
+        if (!string.IsNullOrEmpty(screen))
+        {
+            var size = screen.Split('x');
+            Screen.width = int.Parse(size[0]);
+            Screen.height = int.Parse(size[1]);
+        }
         Scenes.Register();
         Engine.Reset();
         SceneManager.LoadScene("EntranceScene");
         Engine.Run(0.1f);
-        Console.WriteLine("> commands: tap PATH | key KEY [SECONDS] | touch PATH PATH [Enter|Stay|Exit] | event PATH NAME | wait SECONDS | show [PATH] | quit");
+        Console.WriteLine("> commands: tap PATH | drag PATH VALUE | hold PATH left|right SECONDS | key KEY [SECONDS] | touch PATH PATH [Enter|Stay|Exit] | event PATH NAME | wait SECONDS | show [PATH] | quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -38,7 +45,19 @@ public static class Program
         switch (parts[0])
         {
             case "tap":
-                Tap(Find(Arg(1)));
+                Tap(Finger(Arg(1)));
+                Engine.RunFrame();
+                return "";
+            case "drag":
+                Finger(Arg(1)).GetComponent<Slider>().value = Seconds(Arg(2));
+                Engine.RunFrame();
+                return "";
+            case "hold":
+                var area = Finger(Arg(1));
+                var press = Pointer(Arg(2) == "left" ? 0.25f : Arg(2) == "right" ? 0.75f : throw new ArgumentException("left or right: " + line));
+                ExecuteEvents.Execute(area, press, ExecuteEvents.pointerDownHandler);
+                Engine.Run(Seconds(Arg(3)));
+                ExecuteEvents.Execute(area, press, ExecuteEvents.pointerUpHandler);
                 Engine.RunFrame();
                 return "";
             case "key":
@@ -61,7 +80,7 @@ public static class Program
                 return "";
             case "show":
                 var sb = new StringBuilder();
-                if (parts.Length > 1) Show(Find(parts[1]).transform, 0, sb);
+                if (parts.Length > 1) Show(Find(string.Join(" ", parts.Skip(1))).transform, 0, sb);   // 路径里可以有空格："Main Camera"
                 else
                     foreach (var root in Engine.Roots()) Show(root.transform, 0, sb);
                 return sb.ToString();
@@ -80,10 +99,23 @@ public static class Program
         return GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
     }
 
+    /// <summary>The object at path, where the EventSystem lets a finger reach it.</summary>
+    static GameObject Finger(string path)
+    {
+        var g = Find(path);
+        return Engine.Reachable(g) ? g : throw new ArgumentException("a CanvasGroup keeps the finger from " + path);
+    }
+
+    /// <summary>A finger on the screen at the given fraction of its width, halfway up.</summary>
+    static PointerEventData Pointer(float x)
+    {
+        return new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width * x, Screen.height / 2f) };
+    }
+
     /// <summary>A finger's tap: pointer down, up and click on the object, as the EventSystem would send them.</summary>
     public static void Tap(GameObject g)
     {
-        var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+        var data = Pointer(0.5f);
         ExecuteEvents.Execute(g, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(g, data, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.Execute(g, data, ExecuteEvents.pointerClickHandler);
@@ -95,6 +127,8 @@ public static class Program
         sb.Append(new string(' ', depth * 2)).Append(g.name);
         if (!g.activeSelf) sb.Append(" [inactive]");
         if (depth == 0 && !(t is RectTransform)) sb.Append(" at ").Append(t.position);   // 场景里的物体在哪里
+        else if (depth == 0) sb.Append(" size=").Append(((RectTransform)t).sizeDelta);   // 背景按屏幕适配后的大小
+        if (g.GetComponent<Camera>() is Camera camera) sb.Append(" size=").Append(camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
         var text = g.GetComponent<Text>();
         if (text != null) sb.Append(" \"").Append(text.text).Append('"');
         var cg = g.GetComponent<CanvasGroup>();
@@ -103,6 +137,7 @@ public static class Program
         if (audio != null) sb.Append(" clip=").Append(audio.clip?.name).Append(audio.mute ? " muted" : "");
         var toggle = g.GetComponent<Toggle>();
         if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
+        if (g.GetComponent<Slider>() is Slider slider) sb.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
         if (g.GetComponent<Image>() is Image image && image.fillAmount < 1) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         sb.AppendLine();
         foreach (Transform c in t) Show(c, depth + 1, sb);

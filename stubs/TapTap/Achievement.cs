@@ -1,6 +1,6 @@
 // Stand-in for the TapTap SDK's TapTap.Achievement: achievements kept in memory (no server). The game counts the
 // steps itself and calls Reach when an achievement's goal is met; the registered callback hears the SDK's start
-// (InitData) and each achievement reached; opening the achievement page logs it.
+// (InitData) and each achievement reached; reaching one and opening the achievement page are recorded (Engine.Record).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,7 @@ namespace TapTap.Achievement
         public static void RegisterCallback(IAchievementCallback achievementCallback) { callback = achievementCallback; }
         public static void InitData() { callback?.OnAchievementSDKInitSuccess(); }
         public static void SetShowToast(bool show) { showToast = show; }
-        public static void ShowAchievementPage() { Debug.Log("TapTap achievement page opened"); }
+        public static void ShowAchievementPage() { Engine.Record("TapTap achievement page opened"); }
 
         public static void GetLocalUserAchievementList(Action<List<TapAchievementBean>, TapError> onList)
         {
@@ -42,7 +42,7 @@ namespace TapTap.Achievement
         {
             if (reached.ContainsKey(displayId)) return;
             var bean = reached[displayId] = new TapAchievementBean { id = displayId, fullReached = true };
-            Debug.Log("TapTap achievement reached: " + displayId + (showToast ? " (toast shown)" : ""));
+            Engine.Record("TapTap achievement reached: " + displayId + (showToast ? " (toast shown)" : ""));
             callback?.OnAchievementStatusUpdate(bean, null);
         }
     }

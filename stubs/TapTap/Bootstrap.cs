@@ -48,7 +48,7 @@ namespace TapTap.Bootstrap
         {
             PlayerPrefs.SetString(Key, name);
             PlayerPrefs.Save();
-            Debug.Log("TapTap signed in: " + name);
+            Engine.Record("TapTap signed in: " + name);
             return GetCurrent();
         }
     }

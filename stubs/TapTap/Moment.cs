@@ -1,4 +1,4 @@
-// Stand-in for the TapTap SDK's TapTap.Moment (the TapTap community page): opening it logs it; fetching the new
+// Stand-in for the TapTap SDK's TapTap.Moment (the TapTap community page): opening it is recorded; fetching the new
 // notices finds none (there is no server) and tells the callback so, with the SDK's "notices fetched" code.
 using System;
 using UnityEngine;
@@ -13,7 +13,7 @@ namespace TapTap.Moment
         static Action<int, string> callback;
 
         public static void SetCallback(Action<int, string> onEvent) { callback = onEvent; }
-        public static void Open(Orientation orientation) { Debug.Log("TapTap moment page opened (" + orientation + ")"); }
+        public static void Open(Orientation orientation) { Engine.Record("TapTap moment page opened (" + orientation + ")"); }
         public static void FetchNotification() { callback?.Invoke(NoticesFetched, "0"); }
     }
 }

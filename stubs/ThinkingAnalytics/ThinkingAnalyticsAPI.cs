@@ -1,5 +1,5 @@
 // Stand-in for the ThinkingAnalytics SDK (namespace ThinkingAnalytics): Track records each event with a copy of its
-// properties in Tracked (for tests to read) and logs it; nothing is sent anywhere.
+// properties in Tracked (for tests to read) and prints it (Engine.Record); nothing is sent anywhere.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +16,7 @@ namespace ThinkingAnalytics
         {
             var copy = new Dictionary<string, object>(properties);
             Tracked.Add((eventName, copy));
-            UnityEngine.Debug.Log("TA Track " + eventName + " {" + string.Join(", ", copy.Select(p => p.Key + ": " + p.Value)) + "}");
+            UnityEngine.Engine.Record("TA Track " + eventName + " {" + string.Join(", ", copy.Select(p => p.Key + ": " + p.Value)) + "}");
         }
 
         public static void EnableAutoTrack(AUTO_TRACK_EVENTS events) { }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AndroidJavaObject, here the phone's vibrator plugin: a device stand-in that logs each
+// Stand-in for UnityEngine.AndroidJavaObject, here the phone's vibrator plugin: a device stand-in that records each
 // call it is given and answers with the type's default.
 using System.Linq;
 
@@ -11,12 +11,12 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
-            Debug.Log("AndroidJavaObject new " + className + Describe(args));
+            Engine.Record("AndroidJavaObject new " + className + Describe(args));
         }
 
         public void Call(string methodName, params object[] args)
         {
-            Debug.Log("AndroidJavaObject " + className + "." + methodName + Describe(args));
+            Engine.Record("AndroidJavaObject " + className + "." + methodName + Describe(args));
         }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player itself: the world of scenes and objects, the player loop (Awake, OnEnable, Start,
 // FixedUpdate with the physics step, Update, coroutines, LateUpdate, end of frame, delayed Destroy, scene loads),
 // Instantiate as a deep copy. Its public members are the few host-facing calls that Unity has no public API for:
-// register a scene builder or a prefab, run a frame, press a key, deliver a contact, start a fresh world.
+// register a scene builder or a prefab, run a frame, press a key, deliver a contact, start a fresh world, tell
+// whether a finger reaches an object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,6 +191,20 @@ namespace UnityEngine
                 if (result is IEnumerator routine) StartCoroutine(mb, routine);
             }
             catch (TargetInvocationException e) { Report(e.InnerException); }
+        }
+
+        /// <summary>What a stand-in records, that the SDK's server or the phone would have received: printed and kept
+        /// in Log whatever the game's logging setting is.</summary>
+        internal static void Record(string line)
+        {
+            Log.Add(line);
+            Console.WriteLine(line);
+        }
+
+        /// <summary>Whether a finger reaches g: no enabled CanvasGroup on it or above it blocks no raycasts or is not interactable.</summary>
+        public static bool Reachable(GameObject g)
+        {
+            return CanvasGroup.Allows(g.transform, raycast: true) && CanvasGroup.Allows(g.transform, raycast: false);
         }
 
         internal static void Report(Exception e)

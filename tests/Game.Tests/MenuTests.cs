@@ -288,7 +288,6 @@ public class MenuTests : World
         Do("tap tanxianBtn");
         Do("wait 1");
         Assert.Equal(-400f, panel.anchoredPosition.x);
-        Debug.unityLogger.logEnabled = true;
         Do("tap chengjiuBtn");
         Assert.Contains("TapTap achievement page opened", Engine.Log);
     }

@@ -10,7 +10,6 @@ public class SmallPartsTests : World
         Random.InitState(1);
         StartRun();
         Dive();
-        Debug.unityLogger.logEnabled = true;   // 入口关掉了日志，震动器的替身把调用记在日志里
         var camera = Camera.main.transform;
         Do("touch Player(Clone)/DownAttackCheckArea Flyenemy(Clone)");
         Assert.Contains("AndroidJavaObject com.telvarel.unity.Unity2Android.StartShock([100, 50], -1)", Engine.Log);
