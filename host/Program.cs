@@ -49,21 +49,21 @@ public static class Program
                 Engine.RunFrame();
                 return "";
             case "drag":
-                Finger(Arg(1)).GetComponent<Slider>().value = Seconds(Arg(2));
+                Finger(Arg(1)).GetComponent<Slider>().value = Number(Arg(2));
                 Engine.RunFrame();
                 return "";
             case "hold":
                 var area = Finger(Arg(1));
                 var press = Pointer(Arg(2) == "left" ? 0.25f : Arg(2) == "right" ? 0.75f : throw new ArgumentException("left or right: " + line));
                 ExecuteEvents.Execute(area, press, ExecuteEvents.pointerDownHandler);
-                Engine.Run(Seconds(Arg(3)));
+                Engine.Run(Number(Arg(3)));
                 ExecuteEvents.Execute(area, press, ExecuteEvents.pointerUpHandler);
                 Engine.RunFrame();
                 return "";
             case "key":
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), Arg(1), true);
                 Engine.SetKey(key, true);
-                Engine.Run(parts.Length > 2 ? Seconds(parts[2]) : Engine.FrameTime);
+                Engine.Run(parts.Length > 2 ? Number(parts[2]) : Engine.FrameTime);
                 Engine.SetKey(key, false);
                 Engine.RunFrame();
                 return "";
@@ -76,7 +76,7 @@ public static class Program
                 Engine.RunFrame();
                 return "";
             case "wait":
-                Engine.Run(Seconds(Arg(1)));
+                Engine.Run(Number(Arg(1)));
                 return "";
             case "show":
                 var sb = new StringBuilder();
@@ -89,7 +89,7 @@ public static class Program
         }
     }
 
-    static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     /// <summary>An active object by its path from a root ("StatsUI/UIControl/Stats") or by its name; "NAME#2" is the second of that name.</summary>
     public static GameObject Find(string path)

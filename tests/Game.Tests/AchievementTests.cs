@@ -16,21 +16,11 @@ public class AchievementTests : World
         return ids;
     }
 
-    void HomeFromPause()
-    {
-        Do("tap StatsUI(Clone)/Pause/PauseBtn");
-        Do("tap StatsUI(Clone)/Pause/Panel/PausePanel/Home");
-        Do("tap StatsUI(Clone)/Pause/Panel/TipsPanel/Home");
-        Do("wait 4");
-    }
-
     [Fact]
     public void KillsAndTheGemOfARunAreCountedTheGemGoesToTapTapAndAllIsSaved()
     {
         StartRun();
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
+        Dive();
         Do("touch Player(Clone)/DownAttackCheckArea Flyenemy(Clone)");
         Do("touch Gem(Clone) Player(Clone)");
         Do("wait 1");
@@ -78,9 +68,7 @@ public class AchievementTests : World
         Restart();
 
         StartRun();
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
+        Dive();
         if (hit) Do("touch Player(Clone)/DownAttackCheckArea Mineral1(Clone)");
         Do("touch Flyenemy(Clone) Player(Clone) Stay");
         Do("wait 0.1");

@@ -24,9 +24,7 @@ public class AnalyticsTests : World
         Do("tap conglinBtn");
         Do("tap startBtn");
         Do("wait 4");
-        Do("tap StatsUI(Clone)/UIControl/MapLevelInfo/StartButton");
-        Do("touch Entry Player(Clone)");
-        Do("wait 2");
+        Dive();
         Do("touch Flyenemy(Clone) Player(Clone) Stay");
         Do("touch Gem(Clone) Player(Clone)");
         Do("wait 1");
@@ -71,11 +69,8 @@ public class AnalyticsTests : World
         StartRun();
         GemTrip();
         Assert.Equal(true, Last("SUCCEED")["new_record"]);
-        Do("tap StatsUI(Clone)/Pause/PauseBtn");
-        Do("tap StatsUI(Clone)/Pause/Panel/PausePanel/Home");
-        Do("tap StatsUI(Clone)/Pause/Panel/TipsPanel/Home");
+        HomeFromPause();
         Assert.Equal("暂停退出", Last("GAMEOVER")["over_way"]);
-        Do("wait 4");
 
         Do("tap startBtn");
         Do("wait 4");

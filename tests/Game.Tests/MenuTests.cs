@@ -64,10 +64,7 @@ public class MenuTests : World
         Do("wait 4");
         Assert.Equal("LandScene", Scene);
 
-        Do("tap StatsUI(Clone)/Pause/PauseBtn");
-        Do("tap StatsUI(Clone)/Pause/Panel/PausePanel/Home");
-        Do("tap StatsUI(Clone)/Pause/Panel/TipsPanel/Home");
-        Do("wait 3");
+        HomeFromPause();
         Assert.Equal("2/3", Text(Tili));
         Do("tap Canvas/StatsText/Background/Tili/Add");
         Do("tap Canvas/StatsText/TanChuang/AddTili/AddBtn");

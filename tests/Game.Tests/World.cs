@@ -77,6 +77,15 @@ public abstract class World : IDisposable
         Do("wait 7");
     }
 
+    /// <summary>暂停里回主界面，确认后经加载界面到主界面。</summary>
+    protected static void HomeFromPause()
+    {
+        Do("tap StatsUI(Clone)/Pause/PauseBtn");
+        Do("tap StatsUI(Clone)/Pause/Panel/PausePanel/Home");
+        Do("tap StatsUI(Clone)/Pause/Panel/TipsPanel/Home");
+        Do("wait 4");
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
