@@ -128,7 +128,8 @@ public static class Program
         if (!g.activeSelf) sb.Append(" [inactive]");
         if (depth == 0 && !(t is RectTransform)) sb.Append(" at ").Append(t.position);   // 场景里的物体在哪里
         else if (depth == 0) sb.Append(" size=").Append(((RectTransform)t).sizeDelta);   // 背景按屏幕适配后的大小
-        if (g.GetComponent<Camera>() is Camera camera) sb.Append(" size=").Append(camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
+        var camera = g.GetComponent<Camera>();
+        if (camera != null) sb.Append(" size=").Append(camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
         var text = g.GetComponent<Text>();
         if (text != null) sb.Append(" \"").Append(text.text).Append('"');
         var cg = g.GetComponent<CanvasGroup>();
@@ -137,8 +138,10 @@ public static class Program
         if (audio != null) sb.Append(" clip=").Append(audio.clip?.name).Append(audio.mute ? " muted" : "");
         var toggle = g.GetComponent<Toggle>();
         if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
-        if (g.GetComponent<Slider>() is Slider slider) sb.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
-        if (g.GetComponent<Image>() is Image image && image.fillAmount < 1) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+        var slider = g.GetComponent<Slider>();
+        if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+        var image = g.GetComponent<Image>();
+        if (image != null && image.fillAmount < 1) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         sb.AppendLine();
         foreach (Transform c in t) Show(c, depth + 1, sb);
     }
