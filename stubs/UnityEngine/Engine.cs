@@ -193,8 +193,8 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
-        /// <summary>What a stand-in records, that the SDK's server or the phone would have received: printed and kept
-        /// in Log whatever the game's logging setting is.</summary>
+        /// <summary>A line printed and kept in Log: what a stand-in records, that the SDK's server or the phone would have
+        /// received, whatever the game's logging setting is (Debug's lines come here only while logging is on).</summary>
         internal static void Record(string line)
         {
             Log.Add(line);

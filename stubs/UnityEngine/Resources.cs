@@ -183,18 +183,10 @@ namespace UnityEngine
         public static readonly Logger unityLogger = new Logger();
         public static void Log(object message)
         {
-            if (!unityLogger.logEnabled) return;
-            string line = message?.ToString() ?? "Null";
-            Engine.Log.Add(line);
-            Console.WriteLine(line);
+            if (unityLogger.logEnabled) Engine.Record(message?.ToString() ?? "Null");
         }
         public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message)
-        {
-            string line = "Error: " + message;
-            Engine.Log.Add(line);
-            Console.WriteLine(line);
-        }
+        public static void LogError(object message) { Engine.Record("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
