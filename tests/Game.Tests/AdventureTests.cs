@@ -20,7 +20,7 @@ public class AdventureTests : World
         (run._Gaming, run._MapID, run._GemNum) = (true, 1, 2);
         DataTable.SaveModel<InfiModeModel>();
         Restart();
-        UnityEngine.Random.InitState(4);
+        UnityEngine.Random.InitState(8);
         EnterMenu();
         Do("tap UnFinishGame(Clone)/Background/yes");
         Do("wait 4");
@@ -40,7 +40,7 @@ public class AdventureTests : World
         Do("wait 1");
         Assert.Equal(0f, Shown);
         Assert.Equal(1f, Time.timeScale);
-        Assert.InRange(Player.DiamondNum, 2, 5);
+        Assert.InRange(Player.DiamondNum, 3, 6);
         Assert.Equal(Player.DiamondNum.ToString(), Text("StatsUI(Clone)/UIControl/Diamond/Text"));
         Assert.True(trigger == null);
     }
@@ -78,7 +78,7 @@ public class AdventureTests : World
                     Do("tap " + Panel + (left ? "LeftButton" : "RightButton"));
                     if (left) { Do("wait 0.7"); Do("tap " + Panel + "MidButton"); }
                     Do("wait 1");
-                    Assert.InRange(p.DiamondNum - dia, left ? 2 : 0, left ? 5 : 0);
+                    Assert.InRange(p.DiamondNum - dia, left ? 3 : 0, left ? 6 : 0);
                 }
                 else if (text.Contains("秘籍"))
                 {

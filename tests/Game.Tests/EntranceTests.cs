@@ -30,6 +30,7 @@ public class EntranceTests : World
         Do("wait 0.1");
         Program.Tap(Find("Canvas/AnonymouslyBtn"));
         Assert.Equal("登录成功！", Text("TipsPlane/Tips/Text"));
+        Assert.Single(Find("AudioAndVibrate(Clone)").GetComponent<AudioSource>().played, "按键");   // 只开始一次
 
         Restart();
         Load("EntranceScene");
@@ -38,6 +39,21 @@ public class EntranceTests : World
         Assert.Equal("已登录", Text("TipsPlane/Tips/Text"));
         Do("wait 2");
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AnExpiredTapTapSessionSaysTheLoginFailedAndTheNextTapSignsInAgain()
+    {
+        DataTable.Init();
+        DataTable.GetModel<PlayerModel>().isTapTapLogin = true;
+        DataTable.SaveModel<PlayerModel>();
+        Restart();
+        Load("EntranceScene");
+        Do("wait 0.1");
+        Program.Tap(Find("Canvas/LoginBtn"));
+        Assert.Equal("Tap Tap 登录失败,请稍后重试", Text("TipsPlane/Tips/Text"));
+        Program.Tap(Find("Canvas/LoginBtn"));
+        Assert.Equal("Tap Tap 用户：TapTap玩家 已登录", Text("TipsPlane/Tips/Text"));
     }
 
     [Fact]

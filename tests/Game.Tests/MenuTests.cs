@@ -105,6 +105,11 @@ public class MenuTests : World
         EnterMenu();
         Assert.Equal("3/3", Text(Tili));
         Assert.False(Player.EnergyRecovering);
+
+        // 记录在上月最后一晚，到次日早上过去的是 8 小时
+        EnergyTime(Player, new DateTime(2026, 1, 31, 23, 0, 0));
+        var gap = typeof(StartSceneUI).GetMethod("GetDateTimeGapBySecond", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.Equal(8 * 3600f, gap.Invoke(Find("Canvas").GetComponent<StartSceneUI>(), new object[] { new DateTime(2026, 2, 1, 7, 0, 0) }));
     }
 
     [Fact]

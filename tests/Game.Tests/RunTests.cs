@@ -61,6 +61,7 @@ public class RunTests : RunWorld
         Find("NightBack");
         Assert.Equal("1", Text(UI + "Gem/Text"));
         Assert.Equal(1, DataTable.GetModel<InfiModeModel>()._GemNum);
+        Assert.Equal(2, DataTable.GetModel<PlayerModel>().MaxMapLevel);
         Do("wait 3");
         Assert.Equal(1, Alpha("StatsUI(Clone)/SkillShop"));
         Do("tap StatsUI(Clone)/SkillShop/Return");
@@ -200,6 +201,9 @@ public class RunTests : RunWorld
         Do("touch Gem(Clone) Player(Clone)");
         Do("wait 2");
         Assert.InRange(body.velocity.y, control.USpeedLimit - 0.2f, control.USpeedLimit + 0.2f);
+        control.uping = false;                   // 上升结束(回到地面时)：不会突然以最大速度下坠
+        Do("wait 0.02");
+        Assert.True(body.velocity.y > 0);
     }
 
     // 职责 15：绳长与深度

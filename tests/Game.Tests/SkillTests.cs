@@ -87,6 +87,19 @@ public class SkillTests : World
     }
 
     [Fact]
+    public void ASkillBoughtBeforeTheOwnedIconsShowFliesToOneIconAndAllShow()
+    {
+        StartRun();
+        Learn(3);
+        Learn(4);
+        Controller.RandomThreeSkill();
+        Do("tap " + Shop + "PropButton");
+        Do("wait 1");
+        var icons = Find(Shop + "LearnedSkills/Icons").transform;
+        Assert.Equal(Controller.OwnedSkills.Count, Enumerable.Range(0, icons.childCount).Count(i => icons.GetChild(i).GetComponent<CanvasGroup>().alpha == 1));
+    }
+
+    [Fact]
     public void EachSkillTakesEffectAndItsSecondLevelAddsTheDifference()
     {
         StartRun();

@@ -83,14 +83,14 @@ public class AdventureController : MonoBehaviour
         for (int i = 0; i < adventureList.AdventureProperties.Count; i++)
         {
             sum += adventureList.AdventureProperties[i].Weight;
-            if (randomNumber <= sum)
+            if (randomNumber < sum)
             {
                 AdventureID = i;
                 break;
             }
         }
         Debug.Log("result" + AdventureID);
-        SetPanel(AdventureID, adventureList.AdventureProperties[AdventureID]);
+        SetPanel(adventureList.AdventureProperties[AdventureID].AdventureId, adventureList.AdventureProperties[AdventureID]);
         if (AdventureID >= 0)
         {
             BaseAdventure.Properties temp = adventureList.AdventureProperties[AdventureID];
@@ -190,7 +190,7 @@ public class AdventureController : MonoBehaviour
     //设置了按钮的背景图片还有  有关面板切换现在的情况与调用结束退出面板
     private void SetButton(BaseAdventure.AdventureButton adventureButton, GameObject Btn, int AdventrueID, BaseAdventure.SecondPanel secondPanel = null, bool isIgnoreBtn = false)
     {
-        Btn.GetComponent<Image>().sprite = UnityEngine.Object.Instantiate(Resources.Load<Sprite>("Sprites/UISprites/Adventure/" + adventureButton.ButtonSprite));
+        Btn.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UISprites/Adventure/" + adventureButton.ButtonSprite);
         Btn.GetComponent<Button>().onClick.RemoveAllListeners();
         Btn.GetComponent<Button>().onClick.AddListener(delegate ()
         {
@@ -352,7 +352,7 @@ public class AdventureController : MonoBehaviour
                     //按照参数来随机
                     if (Params.Length == 2)
                     {
-                        value = UnityEngine.Random.Range((int)Params[0] - 1, (int)Params[1]);
+                        value = UnityEngine.Random.Range((int)Params[0], (int)Params[1] + 1);
                     }
                     else if (Params.Length == 1)
                     {
@@ -375,7 +375,7 @@ public class AdventureController : MonoBehaviour
                     //按照参数来随机
                     if (Params.Length == 2)
                     {
-                        value = UnityEngine.Random.Range((int)Params[0] - 1, (int)Params[1]);
+                        value = UnityEngine.Random.Range((int)Params[0], (int)Params[1] + 1);
                     }
                     else if (Params.Length == 1)
                     {
@@ -396,7 +396,7 @@ public class AdventureController : MonoBehaviour
                     //按照参数来随机
                     if (Params.Length == 2)
                     {
-                        value = UnityEngine.Random.Range((int)Params[0] - 1, (int)Params[1]);
+                        value = UnityEngine.Random.Range((int)Params[0], (int)Params[1] + 1);
                     }
                     else if (Params.Length == 1)
                     {

@@ -50,7 +50,7 @@ public class BGMController : MonoBehaviour
             if (player)
             {
 
-                if (playercontrol || playerStats)
+                if (!playercontrol || !playerStats)
                 {
                     playercontrol = GameObject.FindGameObjectWithTag("Player").GetComponent<Playercontrol>();
                     playerStats = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStats>();

@@ -31,7 +31,7 @@ public class FlyItems : MonoBehaviour
             }
 
             float RandomRotationZ = Random.Range(-25, 25f);
-            temp.transform.localPosition = Vector3.one * randomX;
+            temp.transform.localPosition = Vector3.right * randomX;
             temp.transform.rotation = Quaternion.Euler(Vector3.forward * RandomRotationZ);
           
             

@@ -79,13 +79,7 @@ public class TanChuang : MonoBehaviour
 
     private float GetDateTimeGapBySecond(DateTime NowTime)
     {
-        float gap1 = (NowTime.Year - playerModel.AddGemRTimeYear) * 365f * 24 * 60 * 60;
-        float gap2 = (NowTime.Month - playerModel.AddGemRTimeMonth) * 730f * 60 * 60;
-        float gap3 = (NowTime.Day - playerModel.AddGemRTimeDay) * 24f * 60 * 60;
-        float gap4 = (NowTime.Hour - playerModel.AddGemRTimeHour) * 60f * 60;
-        float gap5 = (NowTime.Minute - playerModel.AddGemRTimeMinute) * 60f;
-        float gap6 = (NowTime.Second - playerModel.AddGemRTimeSecond);
-        return gap1 + gap2 + gap3 + gap4 + gap5 + gap6 ;
+        return (float)(NowTime - GetPlayerModelRecordTime(playerModel)).TotalSeconds;
     }
     private void SaveFreeAddGemRecordTime(DateTime datetime)
     {

@@ -83,8 +83,8 @@ public class QHStats : MonoBehaviour
         Length.transform.Find("dengji").GetComponent<Text>().text =  "Lv." + PlayerStats.LengthLevel;
         V.transform.Find("dengji").GetComponent<Text>().text = "Lv." + PlayerStats.VLevel;
         Damage.transform.Find("dengji").GetComponent<Text>().text = "Lv." + PlayerStats.DamageLevel;
-        Sprite showcase = Instantiate(Resources.Load<Sprite>("Sprites/Upgrade/monkey3_str2"));
-        Sprite noshow = Instantiate(Resources.Load<Sprite>("Sprites/Upgrade/monkey3_str1"));
+        Sprite showcase = Resources.Load<Sprite>("Sprites/Upgrade/monkey3_str2");
+        Sprite noshow = Resources.Load<Sprite>("Sprites/Upgrade/monkey3_str1");
         HP.GetComponent<Image>().sprite = noshow;
         Length.GetComponent<Image>().sprite = noshow;
         V.GetComponent<Image>().sprite = noshow;
@@ -109,7 +109,7 @@ public class QHStats : MonoBehaviour
 
     public void SetItem(UpgradeConfig type)
     {
-        Sprite sp = Instantiate(Resources.Load<Sprite>("Sprites/Upgrade/" + type.SpriteName));
+        Sprite sp = Resources.Load<Sprite>("Sprites/Upgrade/" + type.SpriteName);
         transform.Find("Pics").Find("typesprite").GetComponent<Image>().sprite = sp;
 
         Transform texts = transform.Find("Texts");

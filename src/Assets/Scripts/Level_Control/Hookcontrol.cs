@@ -26,7 +26,7 @@ public class Hookcontrol : MonoBehaviour
     {
         float vel = Mathf.Sqrt(Thisrig2d.velocity.x * Thisrig2d.velocity.x + Thisrig2d.velocity.y * Thisrig2d.velocity.y);
 
-        float x_Vel = Mathf.Max(Thisrig2d.velocity.x * Thisrig2d.velocity.x, Mathf.Sqrt(Thisrig2d.velocity.y * Thisrig2d.velocity.y));
+        float x_Vel = Mathf.Max(Mathf.Sqrt(Thisrig2d.velocity.x * Thisrig2d.velocity.x), Mathf.Sqrt(Thisrig2d.velocity.y * Thisrig2d.velocity.y));
 
         coef = coefscale * x_Vel;
         Vector2 directionmove = new Vector2(coef * direction.x, coef * direction.y);

@@ -120,6 +120,9 @@ public class Playercontrol : MonoBehaviour
 		zuojiao = skeletonMecanim.skeleton.FindBone("zuijiao");
 		youjiao = skeletonMecanim.skeleton.FindBone("youjiao");
 		PlayerStats playerStats = GetComponent<PlayerStats>();
+		PlayerModel model = DataTable.GetModel<PlayerModel>();
+		HSpeedLimit = model.V;
+		HSpeedGap = model.VGap;
 		if (playerStats.PlayerToSetLevel == 0)
 		{
 			InfiModeInit();
@@ -134,9 +137,6 @@ public class Playercontrol : MonoBehaviour
 		RightV = InitRightV;
 		InitDownSpeed = -1f;
 		Thisrig2d.freezeRotation = true;
-		PlayerModel model = DataTable.GetModel<PlayerModel>();
-		HSpeedLimit = model.V;
-		HSpeedGap = model.VGap;
 		Status = 0;
 		InputBarStatus = 0;
 		inputX = 0f;
@@ -365,7 +365,7 @@ public class Playercontrol : MonoBehaviour
 				{
 					Thisrig2d.velocity += new Vector2(0f, DownSpeedGap * Time.deltaTime);
 				}
-				else if (Thisrig2d.velocity.y > USpeedLimit)
+				else if (Thisrig2d.velocity.y >= USpeedLimit)
 				{
 					Thisrig2d.velocity = new Vector2(Thisrig2d.velocity.x, USpeedLimit);
 					Thisrig2d.velocity += new Vector2(0f, DownSpeedGap * Time.deltaTime);

@@ -154,7 +154,7 @@ public class SkillController : MonoBehaviour
 
                 j1 = j1 + props.propList[j2].prob;
 
-                if (mrandom <= j1)
+                if (mrandom < j1)
                 {
                     mList.Add(props.propList[j2]);
                     mIndex = j2;
@@ -181,7 +181,7 @@ public class SkillController : MonoBehaviour
             propbuttons[k].GetComponent<CanvasGroup>().alpha = 0;
 
             propbuttons[k].transform.Find("name").GetComponent<Image>().sprite =
-                Instantiate(Resources.Load<Sprite>("Sprites/PropSprites/PropText/" + item.IconNameSprite));
+                Resources.Load<Sprite>("Sprites/PropSprites/PropText/" + item.IconNameSprite);
 
             BaseSkill skill;
             OwnedSkills.TryGetValue(item.SkillId, out skill);
@@ -193,7 +193,7 @@ public class SkillController : MonoBehaviour
             Debug.Log("current skill" + item.SkillName);
 
             propbuttons[k].transform.Find("icon").GetComponent<Image>().sprite =
-                Instantiate(Resources.Load<Sprite>("Sprites/PropSprites/" + item.Icon));
+                Resources.Load<Sprite>("Sprites/PropSprites/" + item.Icon);
             propbuttons[k].transform.Find("icon").GetComponent<Image>().SetNativeSize();
 
             if (PlayerStats._FirstSkill)
@@ -395,7 +395,7 @@ public class SkillController : MonoBehaviour
                 var icon = transform.Find("LearnedSkills").transform.Find("Icons").GetChild(i).gameObject;
 
 
-                icon.transform.Find("Image").GetComponent<Image>().sprite = Instantiate(Resources.Load<Sprite>("Sprites/PropSprites/" + ownedskills[j].properties.Icon));
+                icon.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/PropSprites/" + ownedskills[j].properties.Icon);
                 icon.GetComponent<CanvasGroup>().alpha = 1;
                 icon.GetComponent<CanvasGroup>().blocksRaycasts = true;
 
@@ -482,7 +482,7 @@ public class SkillController : MonoBehaviour
 
                 if (icon.GetComponent<CanvasGroup>().alpha != 1)
                 {
-                    icon.transform.Find("Image").GetComponent<Image>().sprite = Instantiate(Resources.Load<Sprite>("Sprites/PropSprites/" + ownedskills[j].properties.Icon));
+                    icon.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/PropSprites/" + ownedskills[j].properties.Icon);
                     icon.GetComponent<CanvasGroup>().alpha = 1;
                     icon.GetComponent<CanvasGroup>().blocksRaycasts = true;
                     icon.GetComponent<OwnedSkillButton>().properties = ownedskills[j].properties;
@@ -491,6 +491,7 @@ public class SkillController : MonoBehaviour
                 skillIcon.GetComponent<CanvasGroup>().alpha = 0;
                 Destroy(skillIcon);
                 StartCoroutine(ChangeFlash(icon));
+                break;
 
             }
 

@@ -31,7 +31,7 @@ public class RemindControl : MonoBehaviour
         {
            
             flashalpha += SplashSpeed * Time.deltaTime;
-            remindRender.color += new Color(0f,0f,0f, - Mathf.Sin(flashalpha * 3.1415926f * 2 ));
+            remindRender.color = curcolor + new Color(0f,0f,0f, - Mathf.Sin(flashalpha * 3.1415926f * 2 ));
             
             yield return 0;
             timer += Time.deltaTime;

@@ -25,13 +25,7 @@ public class StartSceneUI : MonoBehaviour
     //处理时间戳相关
     private float GetDateTimeGapBySecond(DateTime NowTime)
     {
-        return
-            (NowTime.Year - playerModel.EnergyRecordTimeYear) * 365 * 24 * 3600 +
-            (NowTime.Month - playerModel.EnergyRecordTimeMonth) * 2628000 +
-            (NowTime.Day - playerModel.EnergyRecordTimeDay) * 24 * 3600 +
-            (NowTime.Hour - playerModel.EnergyRecordTimeHour) * 3600 +
-            (NowTime.Minute - playerModel.EnergyRecordTimeMinute) * 60 +
-            (NowTime.Second - playerModel.EnergyRecordTimeSecond);
+        return (float)(NowTime - GetPlayerModelRecordTime(playerModel)).TotalSeconds;
     }
 
     private void SaveEnergyRecordTime(DateTime datetime)

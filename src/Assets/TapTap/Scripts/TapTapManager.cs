@@ -123,8 +123,17 @@ public class TapTapManager : MonoBehaviour
         {
             // 开始获取个人资料
             profile = await TapLogin.FetchProfile();
-            TipsShow.Instance.ShowTips("Tap Tap 用户：" + profile.name + " 已登录", 0.8f);
-            Camera.main.GetComponent<EntranceScene>().StartGame();
+            if (profile != null)
+            {
+                TipsShow.Instance.ShowTips("Tap Tap 用户：" + profile.name + " 已登录", 0.8f);
+                Camera.main.GetComponent<EntranceScene>().StartGame();
+            }
+            else
+            {
+                // 登录已失效：下次点击重新登录
+                DataTable.GetModel<PlayerModel>().isTapTapLogin = false;
+                TipsShow.Instance.ShowTips("Tap Tap 登录失败,请稍后重试", 0.8f);
+            }
         }
     }
     public async void AnonymouslyLogin()//游客账户
@@ -163,8 +172,8 @@ public class TapTapManager : MonoBehaviour
         else 
         {
             TipsShow.Instance.ShowTips("已登录", 0.8f);
+            Camera.main.GetComponent<EntranceScene>().StartGame();
         }
-        Camera.main.GetComponent<EntranceScene>().StartGame();
     }
     public static async void IsLogin()
     {
@@ -231,7 +240,7 @@ public class TapTapManager : MonoBehaviour
         }
         else
         {
-            timer += Time.unscaledDeltaTime;
+            timer += Time.fixedDeltaTime;
         }
     }
     #region achievementcallback

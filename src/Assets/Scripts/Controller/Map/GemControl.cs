@@ -57,7 +57,7 @@ public class GemControl : MonoBehaviour
         
         // 更新最大层数
         
-        if (DataTable.GetModel<PlayerModel>().MaxMapLevel < Player.GetComponent<PlayerStats>().GemNum) DataTable.GetModel<PlayerModel>().MaxMapLevel = Player.GetComponent<PlayerStats>().GemNum+1;
+        if (DataTable.GetModel<PlayerModel>().MaxMapLevel < Player.GetComponent<PlayerStats>().GemNum + 1) DataTable.GetModel<PlayerModel>().MaxMapLevel = Player.GetComponent<PlayerStats>().GemNum+1;
       
         DataTable.GetModel<InfiModeModel>().SaveDateToModel(Player.GetComponent<PlayerStats>());
         

@@ -317,6 +317,7 @@ public class ReadJsonToCreate : MonoBehaviour
             else
             {
                 temp = Instantiate(Resources.Load("Prefabs/Flyenemy", typeof(GameObject))) as GameObject;
+                enemy.type = 1; // 按飞行敌人取属性
             }
             temp.transform.position = new Vector2(enemy.positionX, enemy.positionY + offsetY + heightOffset);
 

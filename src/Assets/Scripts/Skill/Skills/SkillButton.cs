@@ -11,6 +11,7 @@ public class SkillButton : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStats>();
         GetComponent<Button>().onClick.AddListener(() =>
         {
+            int diamondNum = player.DiamondNum; // 购买前的钻石数
             if (player._FirstSkill)
             {
                 transform.parent.GetComponent<SkillController>().AfterFirstSkill();
@@ -28,7 +29,7 @@ public class SkillButton : MonoBehaviour
             }
             properties.level++;
             if(TA.Instance)
-            TA.Instance.Track_SKILL(player.GemNum+1,player.DiamondNum+(properties.isdisposable ? properties.cost[0] : properties.cost[properties.level-1]),properties.SkillName,properties.level);
+            TA.Instance.Track_SKILL(player.GemNum+1,diamondNum,properties.SkillName,properties.level);
             transform.parent.GetComponent<SkillController>().AdditiveSkill(properties);
             AudioController.Instance.PlaySound("按键");
             gameObject.SetActive(false);
