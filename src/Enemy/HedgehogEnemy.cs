@@ -102,7 +102,7 @@ public class HedgehogEnemy : MonoBehaviour
     void Turnback()
     {
         v = -v;
-        _currentV = v;
+        _currentV = -_currentV;
         skeletonMecanim.skeleton.ScaleX = -skeletonMecanim.skeleton.ScaleX;
     }
 

@@ -23,13 +23,13 @@ public class GameObjectPool : MonoBehaviour
 
     public GameObject MyInstantiate(GameObject name)
     {
-        if(pools.Count == 0)
+        if(!pools.Exists(p => p.name == name.name + "(Clone)"))
         {
             return Instantiate(name, Vector3.zero, Quaternion.identity);
         }
         else
         {
-            GameObject result = pools[0];
+            GameObject result = pools.Find(p => p.name == name.name + "(Clone)");
             result.SetActive(true);
 
             pools.Remove(result);

@@ -171,6 +171,8 @@ public class FightTests : RunWorld
         var spider = First("Groundenemy(Clone)").transform;
         var tortoise = First("Tortoiseenemy(Clone)").GetComponent<EnemyControl>();
         var fire = First("Gargoylenemy(Clone)").transform.Find("Fire").gameObject;
+        float tortoiseX = tortoise.transform.position.x;
+        Do("touch Tortoiseenemy(Clone) Player(Clone)");             // 停着时被碰到：掉头，之后照样走
         float batX = bat.position.x, spiderX = spider.position.x, batV = 0, spiderV = 0, spiderY = spider.position.y;
         bool batTurned = false, spiderTurned = false, shelled = false;
         for (int i = 0; i < 60; i++)
@@ -182,6 +184,7 @@ public class FightTests : RunWorld
             shelled |= tortoise.isProtected;
         }
         Assert.True(batTurned && spiderTurned && shelled);
+        Assert.NotEqual(tortoiseX, tortoise.transform.position.x);
         Assert.InRange(bat.position.x, -4, 4);
         Assert.Equal(spiderY, spider.position.y);                   // 蜘蛛一直在平台上
 

@@ -304,6 +304,7 @@ public class MenuTests : World
         Do("tap Canvas/Mask");
         Do("wait 1");
         Assert.Equal(0f, Find("Canvas/Mask/mask_bg").GetComponent<CanvasGroup>().alpha);
+        Assert.False(Find("Canvas/Mask").GetComponent<MaskController>().inFlash);   // 之后的照亮还能开始
         Assert.Equal(400f, Find("Canvas/Panel").GetComponent<RectTransform>().anchoredPosition.x);
         Assert.True(Reloaded().MainSceneFirstGuide);
 

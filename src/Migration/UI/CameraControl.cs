@@ -146,6 +146,7 @@ public class CameraControl : MonoBehaviour
             if (!player.GetComponent<Playercontrol>().uping)
             {
                 CameraDownFollow();
+                canchangey = true;
             }
             else 
             { 

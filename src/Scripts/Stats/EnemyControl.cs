@@ -20,7 +20,7 @@ public class EnemyControl : MonoBehaviour
     {
         Attack(collision);
     }
-    private void OnCollisionEntry2D(Collision2D collision)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
         Attack(collision);
     }

@@ -52,7 +52,7 @@ public class MaskController : MonoBehaviour
         //淡入过程
         float Timer = 0;
         float scale = 22;
-        float k = (22 - EndScale) / fadeinDuration;
+        float k = (22 - EndScale) / (fadeinDuration * fadeinDuration);
         Timer = 0;
         while (Timer < fadeinDuration)
         {
@@ -75,10 +75,10 @@ public class MaskController : MonoBehaviour
 
         //淡出过程
         Timer = 0;
-        while (Timer < fadeinDuration)
+        while (Timer < fadeoutDuration)
         {
             VisiableArea.transform.position = tar.position - Camera.main.transform.position;
-            scale = Timer * Timer * k + EndScale;
+            scale = Timer * Timer * (22 - EndScale) / (fadeoutDuration * fadeoutDuration) + EndScale;
             VisiableArea.GetComponent<RectTransform>().localScale = new Vector2(scale, scale);
             yield return 0;
             Timer += Time.unscaledDeltaTime;
@@ -140,7 +140,7 @@ public class MaskController : MonoBehaviour
         float fadeinDuration = 0.1f;
         float scale = 22;
         float EndScale = 5;
-        float k = (22 - EndScale) / fadeinDuration;
+        float k = (22 - EndScale) / (fadeinDuration * fadeinDuration);
         Timer = 0;
         while (Timer < fadeinDuration)
         {
@@ -161,6 +161,7 @@ public class MaskController : MonoBehaviour
     public void StopFlash()
     {
         StopAllCoroutines();
+        inFlash = false;
         StartCoroutine(EndFlash());
     }
     public void SetTargetAndFlash(Vector3 tar, float alpha, bool isTwoflash)
@@ -169,9 +170,9 @@ public class MaskController : MonoBehaviour
         MaskBG.GetComponent<CanvasGroup>().blocksRaycasts = false;
         VisiableArea.GetComponent<CanvasGroup>().alpha = 1;
         VisiableArea.GetComponent<CanvasGroup>().blocksRaycasts = false;
-        VisiableArea.transform.position = Vector3.zero;
+        VisiableArea.transform.position = tar;
         VisiableArea.GetComponent<RectTransform>().localScale = new Vector2(22, 22);
-        endScale = 22;
+        endScale = isTwoflash ? 22 : 0;   // 一次：收拢到 0；两次：收拢后再放开
         flashNums = 0;
         if (isTwoflash)
         {

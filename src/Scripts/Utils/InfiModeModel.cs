@@ -71,8 +71,7 @@ public class InfiModeModel : BaseModel
 
     public static void Clear()
     {
-        CreateDefault();
-        DataTable.SaveAllModel();
+        DataTable.ClearInfiModeModel();
     }
     //保存数据到模型中
     public void SaveDateToModel(PlayerStats playerStats)

@@ -104,8 +104,8 @@ public class ModelBtn : MonoBehaviour
     }
     void SetButtonSprite(Model model)
     {
-        Sprite choosensprite = Instantiate(Resources.Load<Sprite>("Sprites/Upgrade/monkey3_menubtn2"));
-        Sprite unchoosensprite = Instantiate(Resources.Load<Sprite>("Sprites/Upgrade/monkey3_menubtn1"));
+        Sprite choosensprite = Resources.Load<Sprite>("Sprites/Upgrade/monkey3_menubtn2");
+        Sprite unchoosensprite = Resources.Load<Sprite>("Sprites/Upgrade/monkey3_menubtn1");
         qianghuaBtn.gameObject.GetComponent<Image>().sprite = unchoosensprite;
         tanxianBtn.gameObject.GetComponent<Image>().sprite = unchoosensprite;
         chengjiuBtn.gameObject.GetComponent<Image>().sprite = unchoosensprite;

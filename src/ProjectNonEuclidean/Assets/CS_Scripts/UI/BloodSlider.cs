@@ -18,7 +18,7 @@ public class BloodSlider : MonoBehaviour
         GetSlider = GetComponent<Slider>();
         isShowing = true;
         Pos = Dis;
-        enemyControl = Pos.GetComponent<EnemyControl>();
+        enemyControl = Pos == null ? null : Pos.GetComponent<EnemyControl>();
         if (Pos == null || enemyControl == null)
         {
             Debug.Log("Didn't find enemy");

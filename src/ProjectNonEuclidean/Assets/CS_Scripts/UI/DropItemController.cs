@@ -60,7 +60,6 @@ public class DropItemController : MonoBehaviour   //Drop item manager
         if (Stack.Count == 0)
         {
             _item = Instantiate(Resources.Load("Prefabs/Item", typeof(GameObject)), transform) as GameObject;
-            Stack.Push(_item);
         }
         else
         {
@@ -72,7 +71,7 @@ public class DropItemController : MonoBehaviour   //Drop item manager
                 _item.GetComponent<Image>().sprite = Resources.Load("Sprites/GameObjectSprites/banana") as Sprite;
                 break;
             case DropItemType.Diamond:
-                _item.GetComponent<Image>().sprite = Resources.Load("Sprites/GameObjectSprites/scene_diamond02.png") as Sprite;
+                _item.GetComponent<Image>().sprite = Resources.Load("Sprites/GameObjectSprites/scene_diamond02") as Sprite;
                 break;
         }
         _item.GetComponent<RectTransform>().anchoredPosition = ScreenPos;
