@@ -32,5 +32,13 @@ public class Fire : MonoBehaviour
             AchievementManager.Instance.AchievementGrowSteps(AchievementManager.AchievementType.FireAttack, 1);
         }
     }
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "Player" && collision.gameObject.GetComponent<PlayerStats>().canhurt)
+        {
+            collision.gameObject.GetComponent<PlayerStats>().Hurt(hurt, -1,true);
+            AchievementManager.Instance.AchievementGrowSteps(AchievementManager.AchievementType.FireAttack, 1);
+        }
+    }
 
 }

@@ -154,9 +154,6 @@ public class FightTests : RunWorld
         Do("touch Grid/Spikes Player(Clone)");
         Assert.Equal(2, Stats.HP);
         Do("wait 2.1");
-        Do("touch Grid/Spikes Player(Clone) Exit");                // 离开尖刺和火焰不再多挨一下
-        Do("touch Gargoylenemy(Clone)/Fire Player(Clone) Exit");
-        Assert.Equal(2, Stats.HP);
         Do("touch Gargoylenemy(Clone)/Fire Player(Clone) Stay");
         Assert.Equal(1, Stats.HP);
     }

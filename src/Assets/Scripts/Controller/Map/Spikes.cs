@@ -15,6 +15,14 @@ public class Spikes : MonoBehaviour
 
 
     }
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "Player" && collision.gameObject.GetComponent<PlayerStats>().canhurt)
+        {
+            collision.gameObject.GetComponent<PlayerStats>().Hurt(hurt, -1);
+            AchievementManager.Instance.AchievementGrowSteps(AchievementManager.AchievementType.SpikeAttack, 1);
+        }
+    }
     private void OnTriggerStay2D(Collider2D collision)
     {
         if (collision.gameObject.tag == "Player" && collision.gameObject.GetComponent<PlayerStats>().canhurt)
