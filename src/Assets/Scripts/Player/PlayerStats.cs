@@ -170,9 +170,9 @@ public class PlayerStats : MonoBehaviour
 
 	public bool isDoubleDiamond()
 	{
-		int num = Random.Range(0, 100);
-		Debug.Log($"isDoubleDiamond random {num}");
-		if (num < DoubleDiamonds)
+		int random = Random.Range(0, 100);
+		Debug.Log($"isDoubleDiamond random {random}");
+		if (random < DoubleDiamonds)
 		{
 			return true;
 		}
@@ -181,9 +181,9 @@ public class PlayerStats : MonoBehaviour
 
 	public bool isKillEnemyGetsDiamond()
 	{
-		int num = Random.Range(0, 100);
-		Debug.Log($"isKillEnemyGetsDiamond random {num}");
-		if (num < KillEnemyGetsDia)
+		int random = Random.Range(0, 100);
+		Debug.Log($"isKillEnemyGetsDiamond random {random}");
+		if (random < KillEnemyGetsDia)
 		{
 			return true;
 		}
@@ -192,9 +192,9 @@ public class PlayerStats : MonoBehaviour
 
 	public bool isKillEnemyHeals()
 	{
-		int num = Random.Range(0, 100);
-		Debug.Log($"isKillEnemyHeals random {num}");
-		if (num < KillEnemyHeals)
+		int random = Random.Range(0, 100);
+		Debug.Log($"isKillEnemyHeals random {random}");
+		if (random < KillEnemyHeals)
 		{
 			return true;
 		}
@@ -244,7 +244,7 @@ public class PlayerStats : MonoBehaviour
 	//??????
 	public void Hurt(float damage, int instanceId = -1, bool isprotect = false)
 	{
-		if (-1 != instanceId && this.DownAttackCheck.AttackHashMap.ContainsKey(instanceId))
+		if (-1 != instanceId && DownAttackCheck.AttackHashMap.ContainsKey(instanceId))
 		{
 			return;
 		}
@@ -291,9 +291,9 @@ public class PlayerStats : MonoBehaviour
 			if (ifHurtGetsDepth)
 			{
 				DepthRecord += HurtGetsDepth;
-				GameObject obj = Object.Instantiate(Resources.Load("Prefabs/DepthUpdate") as GameObject, GameObject.FindGameObjectWithTag("FlowTextCanvas").GetComponent<Canvas>().transform);
+				GameObject obj = Instantiate(Resources.Load("Prefabs/DepthUpdate") as GameObject, GameObject.FindGameObjectWithTag("FlowTextCanvas").GetComponent<Canvas>().transform);
 				obj.transform.Find("Text").GetComponent<Text>().text = "+" + HurtGetsDepth + "米";
-				StartCoroutine(DownAttackCheck.DepthUpdateShow(1f, obj, base.transform.position));
+				StartCoroutine(DownAttackCheck.DepthUpdateShow(1f, obj, transform.position));
 			}
 			if (isprotect && GetComponent<Playercontrol>().isGrounded)
 			{
@@ -322,7 +322,7 @@ public class PlayerStats : MonoBehaviour
 		AttackEnemyAudio = Resources.Load("Sound/攻击怪物", typeof(AudioClip)) as AudioClip;
 		AttackRockAudio = Resources.Load("Sound/敲碎石头", typeof(AudioClip)) as AudioClip;
 		UIstats = GameObject.FindGameObjectWithTag("StatsUI").GetComponentInChildren<UIControl>();
-		this.DownAttackCheck = base.transform.Find("DownAttackCheckArea").GetComponent<DownAttackCheck>();
+		DownAttackCheck = transform.Find("DownAttackCheckArea").GetComponent<DownAttackCheck>();
 		inNet = false;
 		if (PlayerToSetLevel == 0)
 		{
@@ -476,7 +476,7 @@ public class PlayerStats : MonoBehaviour
 		{
 			yield return 0;
 		}
-		UnityEngine.Debug.Log("DeathSettleShow start");
+		Debug.Log("DeathSettleShow start");
 		UIstats.DeathSettleShow();
 	}
 
@@ -590,7 +590,7 @@ public class PlayerStats : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Debug.Log("deaths");
+			Debug.Log("deaths");
 			m_Animator.SetTrigger("isDeath");
 
 		}

@@ -115,7 +115,7 @@ public class Playercontrol : MonoBehaviour
 		Thisrig2d = GetComponent<Rigidbody2D>();
 		m_Animator = GetComponent<Animator>();
 		Hook = GameObject.FindGameObjectWithTag("Hook").GetComponent<Hookcontrol>();
-		this.DownAttackCheck = base.transform.Find("DownAttackCheckArea").GetComponent<DownAttackCheck>();
+		DownAttackCheck = transform.Find("DownAttackCheckArea").GetComponent<DownAttackCheck>();
 		skeletonMecanim = GetComponent<SkeletonMecanim>();
 		zuojiao = skeletonMecanim.skeleton.FindBone("zuijiao");
 		youjiao = skeletonMecanim.skeleton.FindBone("youjiao");
@@ -149,7 +149,7 @@ public class Playercontrol : MonoBehaviour
 	private void Start()
 	{
 		Init();
-		Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 
 	//????HSpeed??,?????????????????0.02??????????,status 1:??->?,2:??->?
@@ -159,8 +159,8 @@ public class Playercontrol : MonoBehaviour
 		{
 			if (Mathf.Abs(Thisrig2d.velocity.x) > 0.03f)
 			{
-				float num = ((!isGrounded) ? Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInSky * HSpeedLimit * Time.deltaTime) : Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInGround * Time.deltaTime));
-				Thisrig2d.velocity -= new Vector2(num, 0f);
+				float reduceV = !isGrounded ? Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInSky * HSpeedLimit * Time.deltaTime) : Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInGround * Time.deltaTime);
+				Thisrig2d.velocity -= new Vector2(reduceV, 0f);
 			}
 			else
 			{
@@ -201,8 +201,8 @@ public class Playercontrol : MonoBehaviour
 		{
 			if (Mathf.Abs(Thisrig2d.velocity.x) > 0.03f)
 			{
-				float num = Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInGround * Time.deltaTime);
-				Thisrig2d.velocity -= new Vector2(num, 0f);
+				float reduceV = Mathf.Lerp(0f, Thisrig2d.velocity.x, HSpeedReduceInGround * Time.deltaTime);
+				Thisrig2d.velocity -= new Vector2(reduceV, 0f);
 			}
 			else
 			{
@@ -328,7 +328,7 @@ public class Playercontrol : MonoBehaviour
 		Debug.DrawLine(youjiao.GetWorldPosition(transform), youjiao.GetWorldPosition(transform) + Vector3.down * distance, Color.red);
 		var cast1 = Physics2D.Raycast(zuojiao.GetWorldPosition(transform), Vector2.down, distance, LayerMask.GetMask("Ground", "GroundEditor"));
 		if (Physics2D.Raycast(youjiao.GetWorldPosition(transform), Vector2.down, distance, LayerMask.GetMask("Ground", "GroundEditor")) ||
-			(bool)cast1)
+			cast1)
 		{
 			isGrounded = true;
 			return true;
