@@ -81,7 +81,7 @@ public class FlyItems : MonoBehaviour
                 item.position = Vector3.MoveTowards(item.position, UIPos, randomspeed);
             }
 
-            item.Rotate(0, 0, rotations * 360f / (float)frames);
+            item.Rotate(0, 0, rotations * 360f / frames);
             yield return null;
         }
         

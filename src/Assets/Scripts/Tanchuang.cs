@@ -192,8 +192,8 @@ public class TanChuang : MonoBehaviour
             else//如果没到间隔时间
             {
                 int rest = (int)(WaitFreeAddTime - GetDateTimeGapBySecond(DateTime.Now));
-                int m = (int)(rest/60);
-                int s = (int)(rest%60);
+                int m = rest/60;
+                int s = rest%60;
                 string s1 = m.ToString("D2");
                 string s2 = s.ToString("D2");
                 string s3 = s1 + ":" +s2;

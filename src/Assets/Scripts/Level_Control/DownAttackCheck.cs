@@ -148,7 +148,7 @@ public class DownAttackCheck : MonoBehaviour
         float DisappDur = 0.3f; // 淡出时长
         float AppearSpeed = 1f / AppearDur;
         float timer = 0f;
-        float SplashSpeed = (float)3 / DisappDur; // 闪烁三次为规则
+        float SplashSpeed = 3 / DisappDur; // 闪烁三次为规则
 
         item.GetComponent<RectTransform>().anchoredPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, objPos);
 

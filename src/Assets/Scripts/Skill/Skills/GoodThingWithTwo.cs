@@ -7,9 +7,9 @@ public class GoodThingWithTwo : BaseSkill
         base.OnSkillStart();
         Debug.Log(properties.SkillName);
         if(properties.level==1)
-            player.GetComponent<PlayerStats>().DoubleDiamonds += (float)properties.Params[properties.level-1]; 
+            player.GetComponent<PlayerStats>().DoubleDiamonds += properties.Params[properties.level-1]; 
         else
-            player.GetComponent<PlayerStats>().DoubleDiamonds += (float)(properties.Params[properties.level-1] - properties.Params[properties.level-2]);
+            player.GetComponent<PlayerStats>().DoubleDiamonds += properties.Params[properties.level-1] - properties.Params[properties.level-2];
     }
     // Start is called before the first frame update
     void Start()

@@ -7,9 +7,9 @@ public class MonsterBanana : BaseSkill
         base.OnSkillStart();
         Debug.Log(properties.SkillName);
         if(properties.level==1)
-            player.GetComponent<PlayerStats>().KillEnemyHeals+=(float)properties.Params[properties.level-1]; 
+            player.GetComponent<PlayerStats>().KillEnemyHeals+=properties.Params[properties.level-1]; 
         else
-            player.GetComponent<PlayerStats>().KillEnemyHeals+=(float)(properties.Params[properties.level-1] - properties.Params[properties.level-2]);
+            player.GetComponent<PlayerStats>().KillEnemyHeals+=properties.Params[properties.level-1] - properties.Params[properties.level-2];
     }
     // Start is called before the first frame update
     void Start()

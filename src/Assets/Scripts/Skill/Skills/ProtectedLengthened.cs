@@ -7,8 +7,8 @@ public class ProtectedLengthened : BaseSkill
         base.OnSkillStart();
         Debug.Log(properties.SkillName);
         if(properties.level==1)
-            player.GetComponent<PlayerStats>().hurtcdtime=(float)properties.Params[properties.level-1]; 
+            player.GetComponent<PlayerStats>().hurtcdtime=properties.Params[properties.level-1]; 
         else
-            player.GetComponent<PlayerStats>().hurtcdtime+=(float)(properties.Params[properties.level-1] - properties.Params[properties.level-2]);
+            player.GetComponent<PlayerStats>().hurtcdtime+=properties.Params[properties.level-1] - properties.Params[properties.level-2];
     }
 }
