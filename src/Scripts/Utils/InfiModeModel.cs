@@ -18,7 +18,7 @@ public class InfiModeModel : BaseModel
     public float LastDepthRecord;
     public bool isDay;
 
-    private static InfiModeModel Instantiate;
+    private static InfiModeModel Instance;
     public InfiModeModel() 
     {
     }
@@ -28,7 +28,7 @@ public class InfiModeModel : BaseModel
         if (isDefault)
         {
             var PlayerModel = DataTable.GetModel<PlayerModel>();
-            Instantiate = new InfiModeModel()
+            Instance = new InfiModeModel()
             {
                 TotalHP = PlayerModel.HP,
                 HP = PlayerModel.HP,
@@ -47,26 +47,26 @@ public class InfiModeModel : BaseModel
         }
         else
         {
-            Instantiate = new InfiModeModel();
+            Instance = new InfiModeModel();
             OnInit();
         }
     }
 
     public InfiModeModel GetModel()
     {
-        return Instantiate;
+        return Instance;
     }
 
     protected override bool OnInit()
     {
-        DataStorage.LoadInfiModeModel(out Instantiate);
+        DataStorage.LoadInfiModeModel(out Instance);
         return base.OnInit();
     }
 
     public static InfiModeModel CreateDefault()
     {
-        var data = new InfiModeModel(true);
-        return Instantiate;
+        new InfiModeModel(true);
+        return Instance;
     }
 
     public static void Clear()

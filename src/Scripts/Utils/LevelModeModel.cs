@@ -19,15 +19,15 @@ public class LevelModeModel : BaseModel
 
     public List<int> GoodsLevel = new List<int>();
 
-    private static LevelModeModel Instantiate;
+    private static LevelModeModel Instance;
     public LevelModeModel() { }
 
     public LevelModeModel(bool isDefault)
     {
-        Instantiate = new LevelModeModel();
+        Instance = new LevelModeModel();
         if (isDefault)
         {
-            Instantiate = new LevelModeModel()
+            Instance = new LevelModeModel()
             {
                 TotalHP = 3,
                 CanuseDepth = 45,
@@ -41,7 +41,7 @@ public class LevelModeModel : BaseModel
             };
             for(int i = 0;i < 9; i++)
             {
-                Instantiate.GoodsLevel.Add(0);
+                Instance.GoodsLevel.Add(0);
             }
         }
         else
@@ -52,18 +52,18 @@ public class LevelModeModel : BaseModel
 
     public LevelModeModel GetModel()
     {
-        return Instantiate;
+        return Instance;
     }
 
     protected override bool OnInit()
     {
-        DataStorage.LoadLevelModeModel(out Instantiate);
+        DataStorage.LoadLevelModeModel(out Instance);
         return base.OnInit();
     }
 
     public static LevelModeModel CreateDefault()
     {
-        var data = new LevelModeModel(true);
-        return Instantiate;
+        new LevelModeModel(true);
+        return Instance;
     }
 }

@@ -62,49 +62,49 @@ public class PlayerModel : BaseModel
 
     public List<AchievementManager.Achievement> Achievements;
 
-    private static PlayerModel Instantiate;
+    private static PlayerModel Instance;
     public PlayerModel() { }
 
     public PlayerModel(bool isDefault)
     {
-        Instantiate = new PlayerModel();
+        Instance = new PlayerModel();
         if (isDefault)
         {
             UpConfigList upConfigList = ReadUpConfig.ReadConfig();
-            Instantiate.GemNum = 0;
-            Instantiate.MaxMapLevel = 1;
-            Instantiate.HP = 0;
-            Instantiate.HPLevel = 1;
-            Instantiate.Length = 0;
-            Instantiate.LengthLevel = 1;
-            Instantiate.Damage = 0;
-            Instantiate.DamageLevel = 1;
-            Instantiate.V = 0;
-            Instantiate.VLevel = 1;
+            Instance.GemNum = 0;
+            Instance.MaxMapLevel = 1;
+            Instance.HP = 0;
+            Instance.HPLevel = 1;
+            Instance.Length = 0;
+            Instance.LengthLevel = 1;
+            Instance.Damage = 0;
+            Instance.DamageLevel = 1;
+            Instance.V = 0;
+            Instance.VLevel = 1;
 
-            Instantiate.MaxLevelInConglin = 0;
-            Instantiate.MaxLevelInXueshan = 0;
-            Instantiate.MaxLevelInDidi = 0;
+            Instance.MaxLevelInConglin = 0;
+            Instance.MaxLevelInXueshan = 0;
+            Instance.MaxLevelInDidi = 0;
 
-            Instantiate.MaxEnergy = 3;
-            Instantiate.CurrentEnergy = Instantiate.MaxEnergy;
-            Instantiate.EnergyRecovering = false;
-            Instantiate.UpgradeGuided = false;
-            Instantiate.MainSceneFirstGuide = false;
-            Instantiate.GamesFirstGuided = false;
+            Instance.MaxEnergy = 3;
+            Instance.CurrentEnergy = Instance.MaxEnergy;
+            Instance.EnergyRecovering = false;
+            Instance.UpgradeGuided = false;
+            Instance.MainSceneFirstGuide = false;
+            Instance.GamesFirstGuided = false;
 
             //TapTap登录功能Instance初始化
-            Instantiate.isTapTapLogin = false;
-            Instantiate.UserID = "";
+            Instance.isTapTapLogin = false;
+            Instance.UserID = "";
 
-            Instantiate.SoundIsOff = false;
-            Instantiate.VibrateIsOff = false;
+            Instance.SoundIsOff = false;
+            Instance.VibrateIsOff = false;
 
-            Instantiate.ClearAddGemRecord();
-            Instantiate.RefreshDateRecord();
+            Instance.ClearAddGemRecord();
+            Instance.RefreshDateRecord();
 
             //成就系统
-            Instantiate.Achievements = AchievementManager.GetDefaultAchievementList();
+            Instance.Achievements = AchievementManager.GetDefaultAchievementList();
             
 
             foreach(var upc in upConfigList.upConfigList)
@@ -114,17 +114,17 @@ public class PlayerModel : BaseModel
                     switch (upc.Type)
                     {
                         case 1:
-                            Instantiate.HP = upc.Stats[Instantiate.HPLevel - 1];
+                            Instance.HP = upc.Stats[Instance.HPLevel - 1];
                             break;
                         case 2:
-                            Instantiate.Length = upc.Stats[Instantiate.LengthLevel - 1];
+                            Instance.Length = upc.Stats[Instance.LengthLevel - 1];
                             break;
                         case 3:
-							Instantiate.V = upc.Stats[Instantiate.VLevel - 1];
-							Instantiate.VGap = upc.StatsAdd[Instantiate.VLevel - 1];
+							Instance.V = upc.Stats[Instance.VLevel - 1];
+							Instance.VGap = upc.StatsAdd[Instance.VLevel - 1];
                             break;
                         case 4:
-							Instantiate.Damage = (int)upc.Stats[Instantiate.DamageLevel - 1];
+							Instance.Damage = (int)upc.Stats[Instance.DamageLevel - 1];
                             break;
                         default:
                             break;
@@ -135,28 +135,28 @@ public class PlayerModel : BaseModel
         else
         {
             OnInit();
-            if (Instantiate.Achievements == null)
+            if (Instance.Achievements == null)
             {
-                Instantiate.Achievements = AchievementManager.GetDefaultAchievementList();
+                Instance.Achievements = AchievementManager.GetDefaultAchievementList();
             }
         }
     }
 
     public PlayerModel GetModel()
     {
-        return Instantiate;
+        return Instance;
     }
 
     protected override bool OnInit()
     {
-        DataStorage.LoadPlayerModel(out Instantiate);
+        DataStorage.LoadPlayerModel(out Instance);
         return base.OnInit();
     }
 
     public static PlayerModel CreateDefault()
     {
-        var data = new PlayerModel(true);
-        return Instantiate;
+        new PlayerModel(true);
+        return Instance;
     }
 
     //更新Player模型中的宝石数
