@@ -21,15 +21,15 @@ public class GameObjectPool : MonoBehaviour
         return instance;
     }
 
-    public GameObject MyInstantiate(GameObject name)
+    public GameObject MyInstantiate(GameObject prefab)
     {
-        if(!pools.Exists(p => p.name == name.name + "(Clone)"))
+        if(!pools.Exists(p => p.name == prefab.name + "(Clone)"))
         {
-            return Instantiate(name, Vector3.zero, Quaternion.identity);
+            return Instantiate(prefab, Vector3.zero, Quaternion.identity);
         }
         else
         {
-            GameObject result = pools.Find(p => p.name == name.name + "(Clone)");
+            GameObject result = pools.Find(p => p.name == prefab.name + "(Clone)");
             result.SetActive(true);
 
             pools.Remove(result);
@@ -38,10 +38,10 @@ public class GameObjectPool : MonoBehaviour
         }
     }
 
-    public void MyDisable(GameObject name)
+    public void MyDisable(GameObject go)
     {
-        name.SetActive(false);
+        go.SetActive(false);
 
-        pools.Add(name);
+        pools.Add(go);
     }
 }

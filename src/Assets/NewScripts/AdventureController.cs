@@ -29,7 +29,7 @@ public class AdventureController : MonoBehaviour
     //没办法，不适应一定的输入格式  是可以报错的，但是读取出来是没有的，FromJson函数可以帮助UnityScript进行基本的反序列化转换
     #endregion
 
-    private static readonly string PropControlJsonPath = "GameData/Adventure";
+    private static readonly string AdventureJsonPath = "GameData/Adventure";
     public GameObject Panel;
     public GameObject AdventureText;
 
@@ -44,7 +44,7 @@ public class AdventureController : MonoBehaviour
     //将Json加载到脚本上
     private void AdventureListInit()
     {
-        string Jsonstr = Resources.Load<TextAsset>(PropControlJsonPath + "/adventureconfig").ToString();
+        string Jsonstr = Resources.Load<TextAsset>(AdventureJsonPath + "/adventureconfig").ToString();
         Jsonstr = "{\"AdventureProperties\" :" + Jsonstr + "}";
 
         adventureList = UnityEngine.JsonUtility.FromJson<AdventureList>(Jsonstr);
