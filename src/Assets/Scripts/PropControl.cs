@@ -15,9 +15,9 @@ public class PropControl : MonoBehaviour
     {
         int num = propbuttons.Length;//获取道具按钮个数
 
-        string jasonContentString = Resources.Load<TextAsset>(PropControlJsonPath + "/propidandname").ToString();
-        jasonContentString = "{\"propList\" :" + jasonContentString + "}";
-        PropList Proplist = JsonUtility.FromJson<PropList>(jasonContentString);//化字符串到CLASS
+        string jsonContentString = Resources.Load<TextAsset>(PropControlJsonPath + "/propidandname").ToString();
+        jsonContentString = "{\"propList\" :" + jsonContentString + "}";
+        PropList Proplist = JsonUtility.FromJson<PropList>(jsonContentString);//化字符串到CLASS
         List<Prop> reslist = new List<Prop>();
 
         int totalProb = 0;
